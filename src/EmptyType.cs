@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members and nothing in these files uses it.
+/// </summary>
+internal class EmptyType
+{
+}
