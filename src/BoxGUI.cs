@@ -32,7 +32,7 @@ public class BoxGUI : MonoBehaviour {
 	{
 		if(Input.GetMouseButtonUp(0))
 		{
-			if(SelectLevelGUI.guiStatus == SelectLevelGUI.SelectLevelGUIStatus.LEVEL_SELECT)
+			if(MainScreenGUI.guiStatus == MainScreenGUI.MainMenuGUISatus.LEVEL_SELECT)
 			{
 				Ray ray = guiCamera.ScreenPointToRay(Input.mousePosition);
 				

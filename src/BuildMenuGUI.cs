@@ -46,8 +46,8 @@ public class BuildMenuGUI : MonoBehaviour
 			return;
 		}
 
-		// Acts on release only, and only in the NORMAL GUI state.
-		if (Input.GetMouseButtonUp (0) && LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.NORMAL) {
+		// Acts on release only, and only while the level is running.
+		if (Input.GetMouseButtonUp (0) && LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.LEVEL_RUNNING) {
 			Ray ray = guiCamera.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
 			// The mask 1 << 10 limits the ray to layer 10, so buttons must sit on that layer to be

@@ -22,7 +22,7 @@ public class GUIUnitsHealthCamera : MonoBehaviour
 	
 	void OnGUI()
 	{
-		if (LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.NORMAL || LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.TURRET_VIEW) {
+		if (LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.LEVEL_RUNNING || LevelGUI.guiStatus == LevelGUI.LevelGUIStatus.TURRET_VIEW) {
 			for (int i = 0; i < SceneManager.Instance.Units.Values.Count; i++) {
 				// Anchors each bar 3 units above the unit along its own up axis.
 				Vector3 pos = sceneCamera.WorldToScreenPoint (SceneManager.Instance.Units.Values [i].transform.position + SceneManager.Instance.Units.Values [i].transform.up * 3f);

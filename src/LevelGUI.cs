@@ -10,7 +10,7 @@ public class LevelGUI : MonoBehaviour {
 		LEVEL_RUNNING,
 		LEVEL_PAUSED,
 		LEVEL_END,
-		TURRET_VIEW //not being used
+		TURRET_VIEW
 	}
 
 	public enum LevelGUIZoomStatus {

@@ -26,11 +26,13 @@ public class MainScreenGUI : MonoBehaviour {
 	public GameObject optionsText;
 	public GameObject helpText;
 	public GameObject quitText;
+	public GameObject creditsText;
 	public GameObject menuGroup;
 	public GameObject levelSelectGroup;
 	public GameObject optionsGroup;
 	public GameObject resetGroup;
 	public GameObject helpGroup;
+	public GameObject creditsGroup;
     public GameObject expertModeOn;
 
 	public bool updateBoxGUIFlag;
@@ -53,6 +55,7 @@ public class MainScreenGUI : MonoBehaviour {
 			optionsText.BroadcastMessage("Unselect");
 			helpText.BroadcastMessage("Unselect");
 			quitText.BroadcastMessage("Unselect");
+			creditsText.BroadcastMessage("Unselect");
 			
 			Ray ray;
 			RaycastHit hit;
@@ -72,6 +75,9 @@ public class MainScreenGUI : MonoBehaviour {
 				if(hit.transform.gameObject.GetInstanceID() == quitText.GetInstanceID()) {
 					quitText.BroadcastMessage("Select");
 				}
+				if(hit.transform.gameObject.GetInstanceID() == creditsText.GetInstanceID()) {
+					creditsText.BroadcastMessage("Select");
+				}
 			}
 		}
 		
@@ -80,6 +86,7 @@ public class MainScreenGUI : MonoBehaviour {
 			optionsText.BroadcastMessage("Unselect");
 			helpText.BroadcastMessage("Unselect");
 			quitText.BroadcastMessage("Unselect");
+			creditsText.BroadcastMessage("Unselect");
 			
 			Ray ray;
 			RaycastHit hit;
@@ -104,6 +111,10 @@ public class MainScreenGUI : MonoBehaviour {
                     SoundManager.Instance.PlayMouseUpSound();
                     Application.Quit ();
 				}
+				if(hit.transform.gameObject.GetInstanceID() == creditsText.GetInstanceID()) {
+					SoundManager.Instance.PlayMouseUpSound();
+					ShowCredits();
+				}
 			}
 		}		
 	}
@@ -125,6 +136,12 @@ public class MainScreenGUI : MonoBehaviour {
 		optionsGroup.SetActiveRecursively(true);
 		optionsGroup.GetComponent<OptionsGUI>().UpdateStatus(true);
 		guiStatus = MainMenuGUISatus.OPTIONS;
+	}
+	
+	// Credits open over the menu, as the options do.
+	private void ShowCredits() {
+		creditsGroup.SetActiveRecursively(true);
+		guiStatus = MainMenuGUISatus.CREDITS;
 	}
 	
 	private void ShowHelp() {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+static class BriefingScene {
+	public static void Build() {
+	}
+}

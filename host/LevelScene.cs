@@ -1,0 +1,6 @@
+using UnityEngine;
+
+static class LevelScene {
+	public static void Build(int level) {
+	}
+}

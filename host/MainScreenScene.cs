@@ -1,0 +1,6 @@
+using UnityEngine;
+
+static class MainScreenScene {
+	public static void Build() {
+	}
+}

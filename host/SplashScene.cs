@@ -1,0 +1,6 @@
+using UnityEngine;
+
+static class SplashScene {
+	public static void Build() {
+	}
+}

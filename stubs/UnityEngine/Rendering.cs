@@ -1,0 +1,152 @@
+// A stand-in for the Unity engine, not the engine: renderers, materials, meshes, texts and particles
+// only hold their state; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Texture : Object {
+	}
+
+	public class Texture2D : Texture {
+	}
+
+	public class MovieTexture : Texture {
+		public bool isPlaying;
+
+		public void Play() {
+			isPlaying = true;
+		}
+	}
+
+	public class Font : Object {
+	}
+
+	public class Material : Object {
+		public Texture mainTexture;
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+
+		public Vector2 mainTextureOffset {
+			get { return GetTextureOffset("_MainTex"); }
+			set { SetTextureOffset("_MainTex", value); }
+		}
+
+		public void SetFloat(string propertyName, float value) {
+			floats[propertyName] = value;
+		}
+
+		public float GetFloat(string propertyName) {
+			float v;
+			return floats.TryGetValue(propertyName, out v) ? v : 0;
+		}
+
+		public void SetColor(string propertyName, Color color) {
+			colors[propertyName] = color;
+		}
+
+		public Color GetColor(string propertyName) {
+			Color c;
+			return colors.TryGetValue(propertyName, out c) ? c : Color.white;
+		}
+
+		public void SetTextureOffset(string propertyName, Vector2 offset) {
+			offsets[propertyName] = offset;
+		}
+
+		public Vector2 GetTextureOffset(string propertyName) {
+			Vector2 v;
+			return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
+		}
+
+		public void SetTextureScale(string propertyName, Vector2 scale) {
+			scales[propertyName] = scale;
+		}
+
+		public Vector2 GetTextureScale(string propertyName) {
+			Vector2 v;
+			return scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
+		}
+
+		internal Material Copy() {
+			Material m = (Material)MemberwiseClone();
+			m.floats = new Dictionary<string, float>(floats);
+			m.colors = new Dictionary<string, Color>(colors);
+			m.offsets = new Dictionary<string, Vector2>(offsets);
+			m.scales = new Dictionary<string, Vector2>(scales);
+			return m;
+		}
+	}
+
+	public class Renderer : Component {
+		bool isEnabled = true;
+		public Material material = new Material();
+
+		public bool enabled {
+			get { return isEnabled; }
+			set { isEnabled = value; }
+		}
+
+		// Each clone gets its own material, as renderer.material gives in Unity.
+		internal override void Cloned() {
+			if (material != null)
+				material = material.Copy();
+		}
+	}
+
+	public class MeshRenderer : Renderer {
+	}
+
+	public class LineRenderer : Renderer {
+		public Vector3[] positions = new Vector3[2];
+
+		public void SetPosition(int index, Vector3 position) {
+			positions[index] = position;
+		}
+
+		internal override void Cloned() {
+			base.Cloned();
+			positions = (Vector3[])positions.Clone();
+		}
+	}
+
+	public class Mesh : Object {
+		public Vector3[] vertices;
+		public int[] triangles;
+		public Vector2[] uv;
+	}
+
+	public class MeshFilter : Component {
+		public Mesh mesh;
+	}
+
+	public class TextMesh : Component {
+		public string text = "";
+	}
+
+	public class GUIText : Behaviour {
+		public string text = "";
+	}
+
+	public class GUITexture : Behaviour {
+		public Texture texture;
+		public Rect pixelInset;
+	}
+
+	public class ParticleEmitter : Component {
+		public bool emit;
+		public float minEnergy = 1;
+		public float maxEnergy = 1;
+		// How many bursts Emit() has made, and how much time Simulate has run.
+		public int emitted;
+		public float simulated;
+
+		public void Emit() {
+			emitted++;
+		}
+
+		public void Simulate(float deltaTime) {
+			simulated += deltaTime;
+		}
+	}
+}
