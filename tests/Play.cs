@@ -1,0 +1,50 @@
+// Drives the host as a player would, through its own command interpreter, and keeps what it printed.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play {
+	readonly StringWriter output = new StringWriter();
+	public readonly Host Host;
+
+	// prefs null keeps the player prefs in memory.
+	public Play(string scene, string prefs = null, int shaderLevel = 30) {
+		// The game's own statics outlive a host; a new run of the program starts with them fresh.
+		Globals.Instance.levelName = string.Empty;
+		Globals.Instance.levelIndex = 0;
+		Globals.Instance.shouldLoadBriefing = false;
+		HelpGUI.helpGuiStatus = HelpGUI.HelpGUIStatus.HOW_TO;
+		Host = new Host(output, prefs, shaderLevel);
+		Host.Start(scene);
+	}
+
+	public string Output {
+		get { return output.ToString(); }
+	}
+
+	// Runs the commands and returns the lines they printed.
+	public List<string> Run(params string[] commands) {
+		int from = output.GetStringBuilder().Length;
+		foreach (string command in commands)
+			Host.Run(command);
+		return output.ToString().Substring(from).Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0).ToList();
+	}
+
+	public List<string> Look() {
+		return Run("look");
+	}
+
+	// The text an object shows on screen, or null when it is not shown.
+	public string Text(string name) {
+		string prefix = "text " + name + " = ";
+		string line = Look().FirstOrDefault(l => l.StartsWith(prefix));
+		return line == null ? null : line.Substring(prefix.Length);
+	}
+
+	public bool Shows(string line) {
+		return Look().Contains(line);
+	}
+}
