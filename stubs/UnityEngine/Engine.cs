@@ -302,16 +302,16 @@ namespace UnityEngine {
 		}
 
 		static void RunDestroys() {
-			foreach (var d in destroys.ToArray())
-				if (d.time <= Time.exactTime + 1e-6) {
-					destroys.Remove(d);
-					if (d.obj is GameObject go)
-						DestroyNow(go);
-					else if (d.obj is Component c)
-						DestroyComponent(c);
-					else
-						d.obj.destroyed = true;
-				}
+			var due = destroys.Where(d => d.time <= Time.exactTime + 1e-6).ToArray();
+			destroys.RemoveAll(d => d.time <= Time.exactTime + 1e-6);
+			foreach (var d in due) {
+				if (d.obj is GameObject go)
+					DestroyNow(go);
+				else if (d.obj is Component c)
+					DestroyComponent(c);
+				else
+					d.obj.destroyed = true;
+			}
 		}
 
 		static void DestroyNow(GameObject go) {
