@@ -40,7 +40,7 @@ static class Make {
 			int longest = 0;
 			foreach (string line in text.Split('\n'))
 				longest = Math.Max(longest, line.Length);
-			go.AddComponent<BoxCollider>().size = new Vector3(Math.Max(40, 22 * longest), 40 * text.Split('\n').Length, 10);
+			go.AddComponent<BoxCollider>().size = new Vector3(Math.Max(40, 22 * longest), 40 * text.Split('\n').Length, 1);
 		}
 		return go;
 	}
@@ -51,7 +51,7 @@ static class Make {
 		GameObject go = Object(name, parent, localPosition);
 		go.AddComponent<MeshRenderer>().material = Material(name);
 		if (clickable)
-			go.AddComponent<BoxCollider>().size = new Vector3(size.x, size.y, 10);
+			go.AddComponent<BoxCollider>().size = new Vector3(size.x, size.y, 1);
 		return go;
 	}
 
