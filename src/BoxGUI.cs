@@ -64,6 +64,12 @@ public class BoxGUI : MonoBehaviour {
 	{
 		levelText.text = levelIdx.ToString();
 		
+		// Run again after a reset or a change of difficulty, so the box starts from its locked look.
+		isAvailable = false;
+		isExpert = false;
+		renderer.material.mainTextureOffset = Vector2.zero;
+		plajka.renderer.material.mainTextureOffset = Vector2.zero;
+		
 		// levelIdx is 1-based, while stats are stored 0-based.
 		PlayerStats.LevelStats stats = PlayerStats.Instance.GetLevelStats(levelIdx-1);
 		
@@ -101,17 +107,11 @@ public class BoxGUI : MonoBehaviour {
 				{
 					stars[i].renderer.enabled = true;
 					
-					// Stars beyond the earned count keep their default offset.
-					if(i+1 <= starsCount)
-					{
-						stars[i].renderer.material.mainTextureOffset = Vector3.right * 0.5f;
-					}
+					// Stars beyond the earned count show the default offset.
+					stars[i].renderer.material.mainTextureOffset = Vector3.right * (i+1 <= starsCount ? 0.5f : 0f);
 				}
 				
-				if(isExpert)
-				{
-					expertBubble.renderer.enabled = true;
-				}
+				expertBubble.renderer.enabled = isExpert;
 				
 				boxLives.renderer.enabled = true;
 				livesText.renderer.enabled = true;

@@ -113,8 +113,7 @@ public class HelpGUI : MonoBehaviour {
 
     /// <summary>
     /// Exactly one group is active after this call. The refresh runs after activation because
-    /// UpdateTab reads the newly active objects. The towers group gets no UpdateTab call here, so
-    /// it refreshes only in its own Start.
+    /// UpdateTab reads the newly active objects.
     /// </summary>
     public void UpdatePages() {
         howToGroup.SetActiveRecursively(helpGuiStatus == HelpGUIStatus.HOW_TO);
@@ -126,6 +125,9 @@ public class HelpGUI : MonoBehaviour {
         }
         if (enemiesGroup.active) {
             enemiesGroup.GetComponent<HelpEnemiesGUI>().UpdateTab();
+        }
+        if (towersGroup.active) {
+            towersGroup.GetComponent<HelpTurretsGUI>().UpdateTab();
         }
     }
 

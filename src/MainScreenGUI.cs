@@ -122,6 +122,8 @@ public class MainScreenGUI : MonoBehaviour {
 	private void ShowLevelSelect() {		
 		menuGroup.SetActiveRecursively(false);
 		levelSelectGroup.SetActiveRecursively(true);
+		// Activation shows both arrows; the page's arrows are set again.
+		levelSelectGroup.SendMessage("UpdatePageButtons");
 		// The box refresh runs once per set flag and is then consumed; the receiver is optional.
 		if (updateBoxGUIFlag) {
 			levelSelectGroup.BroadcastMessage("UpdateBoxGUI",SendMessageOptions.DontRequireReceiver);

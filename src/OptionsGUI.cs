@@ -185,6 +185,8 @@ public class OptionsGUI : MonoBehaviour {
 		PlayerStats.Instance.SetDifficulty(v);
 		UpdateStatus(false);
 		mainScreenGUI.UpdateExpertmodeOn();
+		// The boxes show the results of the chosen difficulty when the level select next opens.
+		mainScreenGUI.updateBoxGUIFlag = true;
 	}
 
 	private void ShowConfirmDialog() {

@@ -24,8 +24,9 @@ namespace UnityEngine {
 			return name;
 		}
 
+		// By reference, so that collections hold each object once; == gives the null rule.
 		public override bool Equals(object other) {
-			return other is Object o ? this == o : other == null && destroyed;
+			return ReferenceEquals(this, other) || other == null && destroyed;
 		}
 
 		public override int GetHashCode() {
