@@ -2,8 +2,8 @@
 // each a group under the camera: level select, options with the reset dialog, help with its three
 // tabs, credits. Options, reset dialog and credits open over the menu, so they sit nearer the camera
 // (at local z 6 or 7, so that their texts' colliders, 10 deep, still begin past the near plane).
-// Laid out so that no control sits where a control of a screen it opens or closes is clicked: the
-// newly shown screen may see the same release of the button.
+// Laid out so that the screen a control opens or returns to has no control where that one is
+// clicked: the newly shown screen's scripts may see the same release of the button.
 using UnityEngine;
 
 static class MainScreenScene {
