@@ -24,8 +24,10 @@ public class Host {
 		Scenes.Register();
 	}
 
+	// Loads the first scene and runs its first frame, as the engine does before anything shows.
 	public void Start(string scene) {
 		Engine.LoadScene(scene);
+		Frames(1);
 	}
 
 	public void Run(string line) {

@@ -30,7 +30,7 @@ public class LevelTests : IDisposable {
 
 	[Fact]
 	public void TheLevelOpensWithItsNumbersMusicRadarAndTrail() {
-		Assert.Contains("sound levelMusic", play.Run("wait 1"));
+		Assert.Contains("sound levelMusic", play.Output.Split('\n'));
 		List<string> look = play.Look();
 		Assert.Contains("text treasureText = 300", look);
 		Assert.Contains("text livesText = 10", look);

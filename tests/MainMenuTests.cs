@@ -7,8 +7,8 @@ public class MainMenuTests {
 	[Fact]
 	public void MenuShowsItsFiveTextsAndStartsTheMusic() {
 		Play play = new Play("MainScreen");
-		List<string> lines = play.Run("wait 0.1", "look");
-		Assert.Contains("sound menuMusic", lines);
+		List<string> lines = play.Look();
+		Assert.Contains("sound menuMusic", play.Output.Split('\n'));
 		foreach (string name in new[] { "playText", "optionsText", "helpText", "creditsText", "quitText" }) {
 			Assert.Contains(lines, l => l.StartsWith("text " + name + " = "));
 			Assert.Contains("button " + name, lines);

@@ -10,14 +10,17 @@ public class Play {
 	readonly StringWriter output = new StringWriter();
 	public readonly Host Host;
 
-	// prefs null keeps the player prefs in memory.
-	public Play(string scene, string prefs = null, int shaderLevel = 30) {
+	// prefs null keeps the player prefs in memory; before runs just before the scene starts, to set
+	// up what an earlier scene would have left.
+	public Play(string scene, string prefs = null, int shaderLevel = 30, System.Action before = null) {
 		// The game's own statics outlive a host; a new run of the program starts with them fresh.
 		Globals.Instance.levelName = string.Empty;
 		Globals.Instance.levelIndex = 0;
 		Globals.Instance.shouldLoadBriefing = false;
 		HelpGUI.helpGuiStatus = HelpGUI.HelpGUIStatus.HOW_TO;
 		Host = new Host(output, prefs, shaderLevel);
+		if (before != null)
+			before();
 		Host.Start(scene);
 	}
 

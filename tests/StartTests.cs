@@ -28,10 +28,11 @@ public class StartTests {
 
 	// The loading screen after a level box has named its level.
 	static Play Loading(string levelName, int levelIndex, bool briefing) {
-		Play play = new Play("LoadScreen");
-		Globals.Instance.levelName = levelName;
-		Globals.Instance.levelIndex = levelIndex;
-		Globals.Instance.shouldLoadBriefing = briefing;
+		Play play = new Play("LoadScreen", before: () => {
+			Globals.Instance.levelName = levelName;
+			Globals.Instance.levelIndex = levelIndex;
+			Globals.Instance.shouldLoadBriefing = briefing;
+		});
 		play.Run("wait 0.1");
 		return play;
 	}

@@ -332,9 +332,8 @@ namespace UnityEngine {
 				behaviours.Remove(b);
 			if (c is Collider collider)
 				colliders.Remove(collider);
-			// By reference: destroyed objects compare equal, so Remove would take the destroyed Transform.
 			if (!(c is Transform))
-				c.gameObject.components.RemoveAll(x => ReferenceEquals(x, c));
+				c.gameObject.components.Remove(c);
 		}
 
 		// Instantiate: the whole hierarchy with every component; fields that point inside it are
