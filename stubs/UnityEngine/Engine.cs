@@ -383,7 +383,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType) {
 				bool engine = t.Assembly == typeof(Engine).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !f.IsInitOnly && (engine || f.IsPublic))
+					if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (engine || f.IsPublic))
 						f.SetValue(to, Map(f.GetValue(from), map));
 			}
 		}
