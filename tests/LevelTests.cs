@@ -17,7 +17,7 @@ public class LevelTests : IDisposable {
 
 	// No run prints an error.
 	public void Dispose() {
-		Assert.DoesNotContain(play.Output.Split('\n'), l => l.StartsWith("error"));
+		play.NoError();
 	}
 
 	static Unit Spawn(GameObject prefab, Vector3 position) {

@@ -13,7 +13,7 @@ public class MainMenuTests {
 			Assert.Contains(lines, l => l.StartsWith("text " + name + " = "));
 			Assert.Contains("button " + name, lines);
 		}
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -25,7 +25,7 @@ public class MainMenuTests {
 		look = play.Run("click mainMenuText", "look");
 		On.Shows(look, "button playText");
 		Assert.DoesNotContain("button box1", look);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Theory]
@@ -39,7 +39,7 @@ public class MainMenuTests {
 		Assert.DoesNotContain(shown, look);
 		Assert.Contains("button playText", look);
 		Assert.Equal(MainScreenGUI.MainMenuGUISatus.MAIN_MENU, MainScreenGUI.guiStatus);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -47,7 +47,7 @@ public class MainMenuTests {
 		Play play = new Play("MainScreen");
 		Assert.Contains("quit", play.Run("click quitText"));
 		Assert.True(play.Host.Ended);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -57,6 +57,6 @@ public class MainMenuTests {
 		Assert.Equal(new[] { "scene LoadScreen", "scene BriefingScene" }, scenes);
 		Assert.Equal(1, Globals.Instance.levelIndex);
 		Assert.Equal("Level1", Globals.Instance.levelName);
-		On.NoError(play);
+		play.NoError();
 	}
 }

@@ -7,12 +7,8 @@ using UnityEngine;
 using Xunit;
 
 static class On {
-	public static GameObject Find(string name) {
-		return Engine.LiveObjects().First(go => go.name == name);
-	}
-
 	public static GameObject Child(string parent, string name) {
-		foreach (Transform t in Find(parent).transform)
+		foreach (Transform t in Play.Find(parent).transform)
 			if (t.name == name)
 				return t.gameObject;
 		return null;
@@ -27,10 +23,6 @@ static class On {
 		foreach (string line in lines)
 			Assert.Contains(line, look);
 	}
-
-	public static void NoError(Play play) {
-		Assert.DoesNotContain(play.Output.Split('\n'), l => l.StartsWith("error"));
-	}
 }
 
 public class MainScreenScreensTests {
@@ -41,14 +33,14 @@ public class MainScreenScreensTests {
 		List<string> look = play.Run("click buttonRight", "wait 1.1", "look");
 		On.Shows(look, "button box7", "button box12", "button buttonLeft", "button buttonRight");
 		Assert.DoesNotContain("button box1", look);
-		Assert.Equal(0.5f, On.Offset(On.Find("pageButton2")));
-		Assert.Equal(0f, On.Offset(On.Find("pageButton1")));
+		Assert.Equal(0.5f, On.Offset(Play.Find("pageButton2")));
+		Assert.Equal(0f, On.Offset(Play.Find("pageButton1")));
 		look = play.Run("key RightArrow", "wait 1.1", "key RightArrow", "wait 1.1", "look");
 		On.Shows(look, "button box19", "button box24");
 		Assert.DoesNotContain("button buttonRight", look);
 		On.Shows(play.Run("key LeftArrow", "wait 1.1", "look"), "button box13", "button buttonRight");
 		On.Shows(play.Run("click mainMenuText", "look"), "button playText");
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -59,13 +51,13 @@ public class MainScreenScreensTests {
 		On.Shows(play.Run("click playText", "look"), "text levelText = 3", "text livesText = 12", "text livesText = 5");
 		Assert.Equal(new[] { 0.5f, 0.5f, 0f }, new[] { "star1", "star2", "star3" }.Select(s => On.Offset(On.Child("box1", s))));
 		Assert.True(On.Child("box1", "star3").renderer.enabled);
-		Assert.Equal(0.5f, On.Offset(On.Find("box3")));
+		Assert.Equal(0.5f, On.Offset(Play.Find("box3")));
 		Assert.False(On.Child("box3", "livesText").renderer.enabled);
 		Assert.Equal(0.5f, On.Offset(On.Child("box4", "plajka")));
 		List<string> lines = play.Run("click box3", "click box4", "wait 0.1");
 		Assert.Equal(2, lines.Count(l => l == "sound mouseUp"));
 		Assert.DoesNotContain(lines, l => l.StartsWith("scene"));
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -85,7 +77,7 @@ public class MainScreenScreensTests {
 		look = play.Run("click mainMenuText", "click optionsText", "click normalText", "look");
 		On.Shows(look, "text normalDotText = *");
 		Assert.DoesNotContain("text expertModeOn = Expert mode", look);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -101,7 +93,7 @@ public class MainScreenScreensTests {
 		Assert.Equal(-110 + 0.8f * 220, On.Child("musicVolumeSB", "star").transform.localPosition.x, 3);
 		play.Run("click musicRight");
 		Assert.Equal(0.9f, sound.MusicVolume, 3);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -117,7 +109,7 @@ public class MainScreenScreensTests {
 		On.Shows(play.Run("click resolutionRight", "look"), "text currentText = 1280x720", "text resolutionWarning = !");
 		string[] keys = { "Screenmanager Resolution Width", "Screenmanager Resolution Height", "PW_SCREEN_WIDTH", "PW_SCREEN_HEIGHT" };
 		Assert.Equal(new[] { 1280, 720, 1280, 720 }, keys.Select(k => PlayerPrefs.GetInt(k, 0)));
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -132,7 +124,7 @@ public class MainScreenScreensTests {
 		Engine.LoadScene("MainScreen");
 		play.Run("wait 0.1");
 		Assert.False(Screen.showCursor);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -149,10 +141,10 @@ public class MainScreenScreensTests {
 		Assert.Equal(-2, PlayerStats.Instance.GetLevelStats(1).stats);
 		List<string> look = play.Run("click backText", "click playText", "look");
 		Assert.DoesNotContain(look, l => l.StartsWith("text livesText"));
-		Assert.Equal(0f, On.Offset(On.Find("box2")));
+		Assert.Equal(0f, On.Offset(Play.Find("box2")));
 		Assert.Equal(0.5f, On.Offset(On.Child("box2", "plajka")));
 		Assert.DoesNotContain(play.Run("click box2", "wait 0.1"), l => l.StartsWith("scene"));
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -169,18 +161,18 @@ public class MainScreenScreensTests {
 		On.Shows(look, "text unitNameText = Armoured car", "text speed1 = 12", "text health1 = 80", "text reward1 = 25", "text speed3 = 14", "text reward3 = 35");
 		look = play.Run("click towersText", "look");
 		On.Shows(look, "text turretNameText = Heavy gun", "text damage1 = 30", "text rate1 = 1.2s", "text cost1 = 100", "text cost3 = 120");
-		Assert.True(On.Find("rangeStar2").active);
+		Assert.True(Play.Find("rangeStar2").active);
 		Assert.False(On.Child("towersGroup", "rangeStar3").active);
 		Assert.DoesNotContain("button previousText", look);
 		look = play.Run("click nextText", "click nextText", "click nextText", "look");
 		On.Shows(look, "text turretNameText = Artillery", "text aoeText = Area damage", "text rate1 = 3.5s");
-		Assert.True(On.Find("rangeStar3").active);
+		Assert.True(Play.Find("rangeStar3").active);
 		look = play.Run("click nextText", "click enemiesText", "click towersText", "look");
 		On.Shows(look, "text damage1 = 40%/72 #", "text damage2 = 30%/84 #");
 		Assert.Contains(look, l => l.StartsWith("text noteText = "));
 		Assert.DoesNotContain("button nextText", look);
 		On.Shows(play.Run("click mainMenuText", "look"), "button playText");
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -192,7 +184,7 @@ public class MainScreenScreensTests {
 		look = play.Run("click backText", "look");
 		Assert.DoesNotContain(look, l => l.StartsWith("text credits = "));
 		Assert.Equal(MainScreenGUI.MainMenuGUISatus.MAIN_MENU, MainScreenGUI.guiStatus);
-		On.NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
@@ -203,10 +195,10 @@ public class MainScreenScreensTests {
 			first.Run("click optionsText", "click expertText", "click musicLeft", "click soundLeft", "click soundLeft", "click qualityRight", "click customCursorText", "quit");
 			Play second = new Play("MainScreen", file);
 			On.Shows(second.Run("click optionsText", "look"), "text expertDotText = *", "text customCursorDotText = *");
-			Assert.Equal(new[] { 90f, 80f, 80f }, new[] { "musicVolumeSB", "soundVolumeSB", "graphicsQualitySB" }.Select(n => On.Find(n).GetComponent<ScrollBar>().ScrollValue));
+			Assert.Equal(new[] { 90f, 80f, 80f }, new[] { "musicVolumeSB", "soundVolumeSB", "graphicsQualitySB" }.Select(n => Play.Find(n).GetComponent<ScrollBar>().ScrollValue));
 			Assert.Equal(0.9f, SoundManager.Instance.MusicVolume, 3);
-			On.NoError(first);
-			On.NoError(second);
+			first.NoError();
+			second.NoError();
 		} finally {
 			File.Delete(file);
 		}
@@ -219,7 +211,7 @@ public class MainScreenScreensTests {
 		Play play = new Play("MainScreen");
 		play.Run("click optionsText");
 		play.Run(Enumerable.Repeat("click " + arrow, clicks).ToArray());
-		Assert.Equal(value, On.Find("musicVolumeSB").GetComponent<ScrollBar>().ScrollValue);
+		Assert.Equal(value, Play.Find("musicVolumeSB").GetComponent<ScrollBar>().ScrollValue);
 		Assert.Equal(value / 100, SoundManager.Instance.MusicVolume, 3);
 	}
 
@@ -230,7 +222,7 @@ public class MainScreenScreensTests {
 		Play play = new Play("MainScreen");
 		play.Run("click optionsText");
 		play.Run(Enumerable.Repeat("click " + arrow, clicks).ToArray());
-		Assert.Equal(shown, On.Find("currentText").GetComponent<TextMesh>().text);
+		Assert.Equal(shown, Play.Find("currentText").GetComponent<TextMesh>().text);
 		Assert.Equal(width, PlayerPrefs.GetInt("PW_SCREEN_WIDTH", 0));
 	}
 

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -49,5 +50,15 @@ public class Play {
 
 	public bool Shows(string line) {
 		return Look().Contains(line);
+	}
+
+	// The active object of that name in the scene, or null.
+	public static GameObject Find(string name) {
+		return Engine.LiveObjects().FirstOrDefault(go => go.name == name);
+	}
+
+	// No run may print an error line.
+	public void NoError() {
+		Assert.DoesNotContain(Output.Split('\n'), l => l.StartsWith("error"));
 	}
 }

@@ -7,16 +7,8 @@ using UnityEngine;
 using Xunit;
 
 public class StartTests {
-	static GameObject Find(string name) {
-		return Engine.LiveObjects().FirstOrDefault(go => go.name == name);
-	}
-
 	static string Scenes(IEnumerable<string> lines) {
 		return string.Join(" ", lines.Where(l => l.StartsWith("scene ")).Select(l => l.Substring(6)));
-	}
-
-	static void NoError(Play play) {
-		Assert.DoesNotContain(play.Output.Split('\n'), l => l.StartsWith("error"));
 	}
 
 	// A prefs file holding these lines (KEY<tab>int<tab>VALUE).
@@ -42,7 +34,7 @@ public class StartTests {
 		Play play = new Play("Splash");
 		Assert.DoesNotContain("scene MainScreen", play.Run("wait 9"));
 		Assert.Contains("scene MainScreen", play.Run("wait 3"));
-		NoError(play);
+		play.NoError();
 	}
 
 	// All three kept values set the resolution, a partial set keeps it; the splashes are 4:3 at
@@ -57,8 +49,8 @@ public class StartTests {
 		play.Run("wait 0.1");
 		Assert.Equal((width, height, fullScreen), (Screen.width, Screen.height, Screen.fullScreen));
 		foreach (string splash in new[] { "splashScreen1", "splashScreen2" })
-			Assert.Equal(new Rect(-height * 2 / 3f, -height / 2f, height * 4 / 3f, height), Find(splash).GetComponent<GUITexture>().pixelInset);
-		NoError(play);
+			Assert.Equal(new Rect(-height * 2 / 3f, -height / 2f, height * 4 / 3f, height), Play.Find(splash).GetComponent<GUITexture>().pixelInset);
+		play.NoError();
 		File.Delete(file);
 	}
 
@@ -75,17 +67,17 @@ public class StartTests {
 		List<string> lines = play.Run("click " + button, "wait 12");
 		Assert.Contains(expected, lines);
 		Assert.DoesNotContain(unexpected, lines);
-		NoError(play);
+		play.NoError();
 	}
 
 	[Fact]
 	public void IntroVideoFillsTheScreenAndPlays() {
 		Play play = new Play("Splash");
 		play.Run("wait 0.1");
-		GameObject video = Find("introVideo");
+		GameObject video = Play.Find("introVideo");
 		Assert.Equal(new Vector3(1024, 768, 1), video.transform.localScale);
 		Assert.True(((MovieTexture)video.renderer.material.mainTexture).isPlaying);
-		NoError(play);
+		play.NoError();
 	}
 
 	// The ApplicationQuit object made in Splash still saves at quit on the main screen.
@@ -97,7 +89,7 @@ public class StartTests {
 		Screen.fullScreen = true;
 		play.Run("quit");
 		Assert.Contains("PW_FULLSCREEN\tint\t1", File.ReadAllLines(file));
-		NoError(play);
+		play.NoError();
 		File.Delete(file);
 	}
 
@@ -111,7 +103,7 @@ public class StartTests {
 		Play play = Loading(levelName, levelIndex, briefing);
 		play.Run("wait 1");
 		Assert.Equal(scenes, Scenes(play.Output.Split('\n')));
-		NoError(play);
+		play.NoError();
 	}
 
 	// Cards by material name; a hidden card is null.
@@ -122,12 +114,12 @@ public class StartTests {
 		Play play = Loading("Level" + level, level, true);
 		Assert.Equal("Level " + level, play.Text("levelNumberText"));
 		Assert.StartsWith(text, play.Text("briefingText"));
-		string[] cards = new[] { "map", "weaponCard", "unitCard", "unitCard2" }.Select(name => Find(name).renderer)
+		string[] cards = new[] { "map", "weaponCard", "unitCard", "unitCard2" }.Select(name => Play.Find(name).renderer)
 			.Select(r => r.enabled ? r.material.name : null).ToArray();
 		Assert.Equal(new[] { "map" + level, weaponCard, unitCard, unitCard2 }, cards);
 		string[] all = { "heavy_gun", "cannon", "flak_cannon", "artillery", "tesla", "car1", "car2", "air1", "air2", "tank1", "tank2", "dir" };
-		Assert.Equal(kinds, string.Join(" ", all.Where(name => Find(name) != null)));
-		NoError(play);
+		Assert.Equal(kinds, string.Join(" ", all.Where(name => Play.Find(name) != null)));
+		play.NoError();
 	}
 
 	[Theory]
@@ -138,6 +130,6 @@ public class StartTests {
 		List<string> lines = play.Run("click " + text, "wait 0.1");
 		Assert.Contains("sound mouseUp", lines);
 		Assert.Equal(scenes, Scenes(lines));
-		NoError(play);
+		play.NoError();
 	}
 }
