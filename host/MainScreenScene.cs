@@ -1,7 +1,6 @@
 // The MainScreen scene: the main menu (MainScreenGUI on the GUI camera) and the screens it opens,
 // each a group under the camera: level select, options with the reset dialog, help with its three
-// tabs, credits. Options, reset dialog and credits open over the menu, so they sit nearer the camera
-// (at local z 6 or 7, so that their texts' colliders, 10 deep, still begin past the near plane).
+// tabs, credits. Options, reset dialog and credits open over the menu, so they sit nearer the camera.
 // Laid out so that the screen a control opens or returns to has no control where that one is
 // clicked: the newly shown screen's scripts may see the same release of the button.
 using UnityEngine;
