@@ -248,9 +248,13 @@ static class LevelScene {
 		GameObject go = Prefab("projectile");
 		Rigidbody body = go.AddComponent<Rigidbody>();
 		body.useGravity = gravity;
-		go.AddComponent<SphereCollider>().radius = 0.25f;
+		SphereCollider sphere = go.AddComponent<SphereCollider>();
+		sphere.radius = 0.25f;
 		T projectile = go.AddComponent<T>();
 		if (projectile is TeslaProjectile tesla) {
+			// The arc's end is put on the ray's hit, low on a ground unit's side: a point there,
+			// so that it touches the unit and not the ground under it too.
+			sphere.radius = 0.05f;
 			tesla.lineRenderer = go.AddComponent<LineRenderer>();
 			tesla.lineRenderer.enabled = false;
 		} else {
