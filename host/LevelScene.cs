@@ -396,8 +396,7 @@ static class LevelScene {
 		return go;
 	}
 
-	// Menus that open over the HUD sit nearer the camera (z 6), so clicks reach them first; at z 5 the
-	// texts' 10-deep boxes would reach the camera and its rays would start inside them.
+	// Menus that open over the HUD sit nearer the camera (z 6), so clicks reach them first.
 	static PauseMenuGUI PauseMenu(Camera camera, LevelGUI level) {
 		GameObject go = Make.Object("pauseMenuGUI", camera.transform, new Vector3(0, 0, 6));
 		PauseMenuGUI menu = go.AddComponent<PauseMenuGUI>();

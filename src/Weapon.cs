@@ -311,10 +311,10 @@ public class Weapon : MonoBehaviour {
         {
             // The positive root is tried first; if both roots are negative there is no forward
             // intercept.
-            float t = (-bb + Mathf.Sqrt(res)) / (2 * delta);
+            float t = (bb + Mathf.Sqrt(res)) / (2 * delta);
             if(t<0)
             {
-                t = (-bb - Mathf.Sqrt(res)) / (2 * delta);
+                t = (bb - Mathf.Sqrt(res)) / (2 * delta);
             }
             if(t<0)
             {
