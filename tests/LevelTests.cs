@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -143,8 +142,7 @@ public class LevelTests : IDisposable {
 		Unit first = Manager.Units.Values[0];
 		first.DoDamage(first.maxHealth / 2);
 		play.Run("wait 0.1");
-		var drawn = (IEnumerable<GUI.Drawn>)typeof(GUI).GetField("drawn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		float[] widths = drawn.Where(d => d.kind == "box").Select(d => d.rect.width).OrderBy(w => w).ToArray();
+		float[] widths = GUI.drawn.Where(d => d.kind == "box").Select(d => d.rect.width).OrderBy(w => w).ToArray();
 		Assert.Equal(new float[] { 13, 26, 28, 28 }, widths);
 		Assert.Equal("50.00", play.Text("framesPerSecond"));
 	}

@@ -3,6 +3,7 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Host")]
+[assembly: InternalsVisibleTo("Tests")]
 
 namespace UnityEngine {
 	public class Object {
