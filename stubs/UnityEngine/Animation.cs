@@ -48,15 +48,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isPlaying {
-			get {
-				foreach (AnimationState s in states.Values)
-					if (s.playing)
-						return true;
-				return false;
-			}
-		}
-
 		// The default clip, from its start in the direction of its speed.
 		public bool Play() {
 			return clip != null && Play(clip.name);

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.IO;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { WindowsPlayer, WindowsEditor, OSXPlayer, LinuxPlayer }
+	public enum RuntimePlatform { WindowsPlayer }
 
 	public static class Application {
 		public static string loadedLevelName { get; internal set; }
@@ -56,7 +56,6 @@ namespace UnityEngine {
 	public struct Resolution {
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen {
@@ -68,11 +67,11 @@ namespace UnityEngine {
 		public static Resolution[] resolutions {
 			get {
 				return new[] {
-					new Resolution { width = 800, height = 600, refreshRate = 60 },
-					new Resolution { width = 1024, height = 768, refreshRate = 60 },
-					new Resolution { width = 1280, height = 720, refreshRate = 60 },
-					new Resolution { width = 1280, height = 1024, refreshRate = 60 },
-					new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+					new Resolution { width = 800, height = 600 },
+					new Resolution { width = 1024, height = 768 },
+					new Resolution { width = 1280, height = 720 },
+					new Resolution { width = 1280, height = 1024 },
+					new Resolution { width = 1920, height = 1080 }
 				};
 			}
 		}

@@ -30,10 +30,6 @@ namespace UnityEngine {
 			gameObject.SendMessage(methodName, value, options);
 		}
 
-		public void BroadcastMessage(string methodName) {
-			gameObject.BroadcastMessage(methodName);
-		}
-
 		// Called on a clone after Instantiate copied its fields, for state that must not be shared.
 		internal virtual void Cloned() {
 		}

@@ -1,5 +1,4 @@
 // A stand-in for the Unity engine, not the engine: GameObjects, their components, activity and messages.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -67,13 +66,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public Component GetComponent(Type type) {
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public T AddComponent<T>() where T : Component, new() {
 			return (T)AddComponent(new T());
 		}
@@ -102,10 +94,6 @@ namespace UnityEngine {
 			Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver, false);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) {
-			Engine.Send(this, methodName, null, options, false);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			Engine.Send(this, methodName, value, options, false);
 		}
@@ -115,16 +103,8 @@ namespace UnityEngine {
 			Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver, true);
 		}
 
-		public void BroadcastMessage(string methodName, object value) {
-			Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver, true);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options) {
 			Engine.Send(this, methodName, null, options, true);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) {
-			Engine.Send(this, methodName, value, options, true);
 		}
 	}
 }

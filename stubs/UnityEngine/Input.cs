@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum KeyCode { None, A, D, S, W, UpArrow, DownArrow, LeftArrow, RightArrow, Escape, Minus, Underscore, Equals, Plus }
+	public enum KeyCode { A, D, S, W, UpArrow, DownArrow, LeftArrow, RightArrow, Escape, Minus, Underscore, Equals, Plus }
 
 	public static class Input {
 		internal static Vector3 pointer;

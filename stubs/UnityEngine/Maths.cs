@@ -41,11 +41,8 @@ namespace UnityEngine {
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 down => new Vector3(0f, -1f, 0f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
-		public static Vector3 left => new Vector3(-1f, 0f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
 
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
@@ -75,7 +72,6 @@ namespace UnityEngine {
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
-		public static float Magnitude(Vector3 v) => v.magnitude;
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
@@ -260,7 +256,6 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public const float PI = MathF.PI;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
@@ -275,19 +270,11 @@ namespace UnityEngine {
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Sqrt(float f) => MathF.Sqrt(f);
-		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
 		public static float Tan(float f) => MathF.Tan(f);
 		public static float Atan(float f) => MathF.Atan(f);
-		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-		public static float Asin(float f) => MathF.Asin(f);
-		public static float Acos(float f) => MathF.Acos(f);
-		public static float Pow(float f, float p) => MathF.Pow(f, p);
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
-		public static float Floor(float f) => MathF.Floor(f);
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static int RoundToInt(float f) => (int)MathF.Round(f);
-		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
 		public static float MoveTowards(float current, float target, float maxDelta) {
@@ -305,9 +292,6 @@ namespace UnityEngine {
 
 		public static float MoveTowardsAngle(float current, float target, float maxDelta) =>
 			MoveTowards(current, current + DeltaAngle(current, target), maxDelta);
-
-		public static bool Approximately(float a, float b) =>
-			MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8f);
 	}
 
 	public struct Color {
@@ -322,7 +306,6 @@ namespace UnityEngine {
 		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color blue => new Color(0f, 0f, 1f, 1f);
 		public static Color yellow => new Color(1f, 0.92f, 0.016f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public static Color Lerp(Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);
@@ -347,8 +330,6 @@ namespace UnityEngine {
 			this.x = x; this.y = y; this.width = width; this.height = height;
 		}
 
-		public float xMin => x;
-		public float yMin => y;
 		public float xMax => x + width;
 		public float yMax => y + height;
 		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
@@ -366,12 +347,8 @@ namespace UnityEngine {
 
 		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 
-		public Vector3 origin { get => m_Origin; set => m_Origin = value; }
-		public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
-
-		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-		public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
+		public Vector3 origin => m_Origin;
+		public Vector3 direction => m_Direction;
 	}
 
 	public static class Random {

@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { VelocityChange }
 
 	public struct RaycastHit {
 		public Vector3 point;
@@ -21,12 +21,7 @@ namespace UnityEngine {
 
 	public class Collision {
 		public GameObject gameObject;
-		public Collider collider;
 		public ContactPoint[] contacts;
-
-		public Transform transform {
-			get { return gameObject.transform; }
-		}
 	}
 
 	public abstract class Collider : Component {
@@ -138,13 +133,13 @@ namespace UnityEngine {
 			set { transform.position = value; }
 		}
 
+		// VelocityChange, the one mode the scripts use: added as it is.
 		public void AddForce(Vector3 force, ForceMode mode) {
-			velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Impulse ? force : force * Time.deltaTime;
+			velocity += force;
 		}
 
 		public void AddTorque(float x, float y, float z, ForceMode mode) {
-			Vector3 torque = new Vector3(x, y, z);
-			angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Impulse ? torque : torque * Time.deltaTime;
+			angularVelocity += new Vector3(x, y, z);
 		}
 
 		internal override void Cloned() {
@@ -235,8 +230,8 @@ namespace UnityEngine {
 
 		internal static void Contact(Rigidbody body, Collider other, Vector3 point) {
 			ContactPoint[] contacts = { new ContactPoint { point = point } };
-			Collision toBody = new Collision { gameObject = other.gameObject, collider = other, contacts = contacts };
-			Collision toOther = new Collision { gameObject = body.gameObject, collider = body.collider, contacts = contacts };
+			Collision toBody = new Collision { gameObject = other.gameObject, contacts = contacts };
+			Collision toOther = new Collision { gameObject = body.gameObject, contacts = contacts };
 			foreach (Component c in body.gameObject.components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed)
 					Engine.Invoke(c, "OnCollisionEnter", toBody);

@@ -45,11 +45,6 @@ namespace UnityEngine {
 			colors[propertyName] = color;
 		}
 
-		public Color GetColor(string propertyName) {
-			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
-
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
 			offsets[propertyName] = offset;
 		}
@@ -63,10 +58,6 @@ namespace UnityEngine {
 			scales[propertyName] = scale;
 		}
 
-		public Vector2 GetTextureScale(string propertyName) {
-			Vector2 v;
-			return scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-		}
 
 		internal Material Copy() {
 			Material m = (Material)MemberwiseClone();
