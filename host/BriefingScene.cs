@@ -21,10 +21,10 @@ static class BriefingScene {
 		briefing.unitCard = Make.Sprite("unitCard", gui, new Vector3(-180, -110, 10), new Vector2(180, 120));
 		briefing.unitCard2 = Make.Sprite("unitCard2", gui, new Vector3(20, -110, 10), new Vector2(180, 120));
 		briefing.briefings = new[] { Make.Data("level1.xml"), Make.Data("level2.xml") };
-		briefing.mapMaterials = Materials("map", 2);
+		briefing.mapMaterials = Make.Materials("map", 2);
 		// Card n is the n-th weapon or unit kind of the lists above.
-		briefing.weaponsCards = Materials("weaponCard", Weapons.Length);
-		briefing.intelligenceCards = Materials("intelligenceCard", Units.Length);
+		briefing.weaponsCards = Make.Materials("weaponCard", Weapons.Length);
+		briefing.intelligenceCards = Make.Materials("intelligenceCard", Units.Length);
 		briefing.weapons = new GameObject[Weapons.Length];
 		for (int i = 0; i < Weapons.Length; i++)
 			briefing.weapons[i] = Make.Sprite(Weapons[i], gui, new Vector3(-460 + 70 * i, -250, 10), new Vector2(60, 60));
@@ -33,12 +33,5 @@ static class BriefingScene {
 			briefing.units[i] = Make.Sprite(Units[i], gui, new Vector3(20 + 70 * i, -250, 10), new Vector2(60, 60));
 		briefing.startText = Make.Text("startText", gui, new Vector3(380, -340, 10), "Start", clickable: true);
 		briefing.backText = Make.Text("backText", gui, new Vector3(-380, -340, 10), "Back", clickable: true);
-	}
-
-	static Material[] Materials(string name, int count) {
-		Material[] materials = new Material[count];
-		for (int i = 0; i < count; i++)
-			materials[i] = Make.Material(name + (i + 1));
-		return materials;
 	}
 }

@@ -50,13 +50,6 @@ static class MainScreenScene {
 		return Make.Text(name, parent, at, text).GetComponent<TextMesh>();
 	}
 
-	static Material[] Materials(string name, int count) {
-		Material[] materials = new Material[count];
-		for (int i = 0; i < count; i++)
-			materials[i] = Make.Material(name + (i + 1));
-		return materials;
-	}
-
 	// 4 pages of 6 boxes; inner group i sits at x = 1024 * i, as SelectLevelGUI places it.
 	static GameObject LevelSelect(Transform root, MainScreenGUI menu) {
 		GameObject group = Make.Object("levelSelectGroup", root, new Vector3(0, 0, 10));
@@ -205,9 +198,9 @@ static class MainScreenScene {
 		enemies.nextText = next;
 		enemies.previousText = previous;
 		enemies.unitsConfig = Make.Data("units.xml");
-		enemies.enemiesCards = Materials("enemyCard", 7);
+		enemies.enemiesCards = Make.Materials("enemyCard", 7);
 		enemies.enemyName = new[] { "Scout car", "Armoured car", "Fighter", "Bomber", "Light tank", "Heavy tank", "Dirigible" };
-		enemies.radarMarks = Materials("radarMark", 21);
+		enemies.radarMarks = Make.Materials("radarMark", 21);
 		enemies.card = Make.Sprite("card", t, new Vector3(-270, 40, 0), new Vector2(200, 260));
 		enemies.unitNameText = Mesh("unitNameText", t, new Vector3(0, 230, 0));
 		enemies.marks = new GameObject[3];
@@ -233,7 +226,7 @@ static class MainScreenScene {
 		towers.nextText = next;
 		towers.previousText = previous;
 		towers.weaponsConfig = Make.Data("weapons.xml");
-		towers.turretCards = Materials("turretCard", 5);
+		towers.turretCards = Make.Materials("turretCard", 5);
 		towers.turretNames = new[] { "Heavy gun", "Cannon", "Flak cannon", "Artillery", "Tesla" };
 		towers.turretDescr = new[] {
 			"Fires bursts of bullets at ground units.",

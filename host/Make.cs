@@ -68,6 +68,14 @@ static class Make {
 		return new Material { name = name };
 	}
 
+	// NAME1 .. NAMEcount.
+	public static Material[] Materials(string name, int count) {
+		Material[] materials = new Material[count];
+		for (int i = 0; i < count; i++)
+			materials[i] = Material(name + (i + 1));
+		return materials;
+	}
+
 	public static Texture2D Texture(string name) {
 		return new Texture2D { name = name };
 	}
