@@ -158,17 +158,37 @@ public class Host {
 				continue;
 			if (go.guiText != null && go.guiText.enabled)
 				output.WriteLine("text " + go.name + " = " + Escape(go.guiText.text));
-			if (OnScreen(go) == null)
+			// A GUITexture fades by its animation's clip (the splash's fade from clear to shown).
+			GUITexture fading = go.GetComponent<GUITexture>();
+			AnimationState fade = fading != null && fading.enabled && go.animation != null ? go.animation[go.animation.clip.name] : null;
+			if (fade != null && fade.time > 0)
+				output.WriteLine(string.Format(CultureInfo.InvariantCulture, "picture {0} {1:F2}", go.name, fade.time / fade.length));
+			Vector3? at = OnScreen(go);
+			if (at == null)
 				continue;
 			TextMesh text = go.GetComponent<TextMesh>();
 			if (text != null)
 				output.WriteLine("text " + go.name + " = " + Escape(text.text));
+			else if (go.renderer != null && go.layer == Make.GuiLayer) {
+				string picture = string.Format(CultureInfo.InvariantCulture, "picture {0} {1:F0} {2:F0}", go.name, at.Value.x, at.Value.y);
+				// The scripts show a lit star or a won box by the texture's offset.
+				Vector2 offset = go.renderer.material.mainTextureOffset;
+				if (offset != Vector2.zero)
+					picture += string.Format(CultureInfo.InvariantCulture, " offset {0} {1}", offset.x, offset.y);
+				if (go.renderer.material.mainTexture is MovieTexture movie && movie.isPlaying)
+					picture += " playing";
+				output.WriteLine(picture);
+			}
 			if (go.collider != null && go.collider.enabled && (go.layer == 9 || go.layer == 10))
 				output.WriteLine("button " + go.name);
 		}
 		foreach (GUI.Drawn d in GUI.drawn)
 			if (d.kind != "texture" && !string.IsNullOrEmpty(d.text))
 				output.WriteLine("gui " + Escape(d.text));
+		// Boxes with no text: the units' health bars, a frame and a fill as wide as the health.
+		foreach (GUI.Drawn d in GUI.drawn)
+			if (d.kind == "box" && string.IsNullOrEmpty(d.text))
+				output.WriteLine(string.Format(CultureInfo.InvariantCulture, "gui box {0:F0} {1:F0} {2:F0}", d.rect.x, d.rect.y, d.rect.width));
 		output.WriteLine("end");
 	}
 

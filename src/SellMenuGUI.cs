@@ -25,9 +25,9 @@ public class SellMenuGUI : MonoBehaviour {
 			return;
 		}
 
-		// SceneManager raises the flag on every click on a turret place; another turret picked
-		// while the menu stays open needs its own labels.
-		if (BuildSellMenuGUI.newTurretPlaceClicked) {
+		// SceneManager raises the flag on every click on a turret place; while the menu is open its
+		// labels follow the selected turret (another one picked, an upgrade done).
+		if (BuildSellMenuGUI.newTurretPlaceClicked || !menuHidden) {
 			if (!menuHidden && SceneManager.Instance.SelectedTurretPlace != null && SceneManager.Instance.SelectedTurretPlace.currentWeapon != null) {
 				UpdateLabels();
 			}

@@ -92,9 +92,11 @@ public class EndTests : IDisposable {
 	public void MainMenuShowsTheWonLevelAndItsNextBoxOpen() {
 		Play play = Ended(7);
 		Assert.Contains("scene MainScreen", play.Run("click mainMenuText"));
-		On.Shows(play.Run("click playText", "look"), "text livesText = 70");
-		Assert.Equal(new[] { 0.5f, 0.5f, 0f }, new[] { "star1", "star2", "star3" }.Select(s => On.Offset(On.Child("box1", s))));
-		Assert.Equal(0.5f, On.Offset(Play.Find("box2")));
+		List<string> look = play.Run("click playText", "look");
+		On.Shows(look, "text livesText = 70");
+		// Box1's three stars, two lit; box2 open.
+		Assert.Equal(new[] { true, true, false }, look.Where(l => l.StartsWith("picture star")).Select(l => l.EndsWith(" offset 0.5 0")));
+		Assert.Contains(look, l => l.StartsWith("picture box2 ") && l.EndsWith(" offset 0.5 0"));
 		List<string> lines = play.Run("click box2", "wait 0.1", "look");
 		Assert.Equal(new[] { "scene LoadScreen", "scene BriefingScene" }, Scenes(lines));
 		Assert.Contains("text levelNumberText = Level 2", lines);

@@ -24,7 +24,7 @@ public class LevelTests : IDisposable {
 	}
 
 	int MarksShown() {
-		return Manager.levelGUI.radarGUI.marksGroup.transform.Cast<Transform>().Count(t => t.gameObject.active);
+		return play.Look().Count(l => l.StartsWith("picture unitMark"));
 	}
 
 	[Fact]
@@ -142,7 +142,7 @@ public class LevelTests : IDisposable {
 		Unit first = Manager.Units.Values[0];
 		first.DoDamage(first.maxHealth / 2);
 		play.Run("wait 0.1");
-		float[] widths = GUI.drawn.Where(d => d.kind == "box").Select(d => d.rect.width).OrderBy(w => w).ToArray();
+		float[] widths = play.Look().Where(l => l.StartsWith("gui box ")).Select(l => float.Parse(l.Split(' ')[4])).OrderBy(w => w).ToArray();
 		Assert.Equal(new float[] { 13, 26, 28, 28 }, widths);
 		Assert.Equal("50.00", play.Text("framesPerSecond"));
 	}

@@ -32,7 +32,8 @@ public class StartTests {
 	[Fact]
 	public void SplashReachesMainScreen() {
 		Play play = new Play("Splash");
-		Assert.DoesNotContain("scene MainScreen", play.Run("wait 9"));
+		Assert.Contains("picture splashScreen1 0.27", play.Run("wait 1", "look"));
+		Assert.DoesNotContain("scene MainScreen", play.Run("wait 8"));
 		Assert.Contains("scene MainScreen", play.Run("wait 3"));
 		play.NoError();
 	}
@@ -76,17 +77,22 @@ public class StartTests {
 		play.Run("wait 0.1");
 		GameObject video = Play.Find("introVideo");
 		Assert.Equal(new Vector3(1024, 768, 1), video.transform.localScale);
-		Assert.True(((MovieTexture)video.renderer.material.mainTexture).isPlaying);
+		Assert.Contains("picture introVideo 512 384 playing", play.Look());
 		play.NoError();
 	}
 
-	// The ApplicationQuit object made in Splash still saves at quit on the main screen.
+	// The ApplicationQuit object made in Splash still saves at quit on the main screen; the next run
+	// starts in the screen mode this one ended with.
 	[Fact]
 	public void QuitKeepsFullScreen() {
 		string file = Prefs();
 		Play play = new Play("Splash", file);
-		Assert.Contains("scene MainScreen", play.Run("wait 12"));
-		Screen.fullScreen = true;
+		Assert.Contains("scene MainScreen", play.Run("wait 12", "click optionsText", "click fullScreenText"));
+		play.Run("quit");
+		Assert.Contains("PW_FULLSCREEN\tint\t1", File.ReadAllLines(file));
+		play.NoError();
+		play = new Play("Splash", file);
+		Assert.Contains("text fullScreenDotText = *", play.Run("wait 12", "click optionsText", "wait 0.1", "look"));
 		play.Run("quit");
 		Assert.Contains("PW_FULLSCREEN\tint\t1", File.ReadAllLines(file));
 		play.NoError();
@@ -118,7 +124,8 @@ public class StartTests {
 			.Select(r => r.enabled ? r.material.name : null).ToArray();
 		Assert.Equal(new[] { "map" + level, weaponCard, unitCard, unitCard2 }, cards);
 		string[] all = { "heavy_gun", "cannon", "flak_cannon", "artillery", "tesla", "car1", "car2", "air1", "air2", "tank1", "tank2", "dir" };
-		Assert.Equal(kinds, string.Join(" ", all.Where(name => Play.Find(name) != null)));
+		List<string> look = play.Look();
+		Assert.Equal(kinds, string.Join(" ", all.Where(name => look.Any(l => l.StartsWith("picture " + name + " ")))));
 		play.NoError();
 	}
 

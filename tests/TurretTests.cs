@@ -109,8 +109,8 @@ public class TurretTests : IDisposable {
 		Weapon gun = Manager.SelectedTurretPlace.currentWeapon;
 		Assert.Equal(2, gun.WeaponLevel);
 		Assert.True(gun.level2Part.active);
-		Assert.Equal("120", play.Text("treasureText"));
-		play.Run("click buttonUpgrade", "wait 3", "key Escape", "wait 1", "click place1", "wait 1");
+		On.Shows(play.Look(), "text treasureText = 120", "text weaponLevelText = 2", "text upgradeCostText = 120", "text sellCostText = 90");
+		play.Run("click buttonUpgrade", "wait 3");
 		Assert.True(gun.level3Part.active);
 		List<string> look = play.Look();
 		Assert.Contains("text treasureText = 0", look);

@@ -93,8 +93,10 @@ namespace UnityEngine {
 		public static int graphicsShaderLevel { get; set; } = 30;
 	}
 
-	// Kept in memory; the host loads them from its prefs file, and Save writes them back there.
+	// Kept in memory; the host loads them from its prefs file, and Save writes them back there. The
+	// player's screen mode is kept with them: a run starts in the mode the last one ended with.
 	public static class PlayerPrefs {
+		const string ScreenModeKey = "Screen fullScreen";
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		static string path;
 
@@ -119,6 +121,7 @@ namespace UnityEngine {
 		public static void Save() {
 			if (path == null)
 				return;
+			values[ScreenModeKey] = Screen.fullScreen ? 1 : 0;
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> pair in values)
 				lines.Add(pair.Key + "\t" + (pair.Value is int ? "int" : "float") + "\t" + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
@@ -139,6 +142,7 @@ namespace UnityEngine {
 				else
 					values[parts[0]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
 			}
+			Screen.fullScreen = GetInt(ScreenModeKey, 0) == 1;
 		}
 
 		internal static void Reset() {
