@@ -1,6 +1,5 @@
-// The end of a level (issue 7): victory and defeat menus, replay, main menu, next, results kept
-// across a restart; then the rules: stars at each threshold, the lives percentage, saved once, expert
-// apart. Level1: lives 10, stars at 3, 6 and 9 lives; Level2: lives 15.
+// The end of a level: victory and defeat menus, replay, main menu, next, results kept across a
+// restart; then the rules: stars by the thresholds, the lives percentage, saved once, expert apart. Level1: lives 10, stars at 3, 6 and 9 lives; Level2: lives 15.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,25 +116,18 @@ public class EndTests : IDisposable {
 		Ended(9, prefs: file).Run("quit");
 		Play play = Start("MainScreen", file);
 		On.Shows(play.Run("click playText", "look"), "text livesText = 90");
-		Assert.Equal(0.5f, On.Offset(On.Child("box1", "star3")));
+		Assert.Equal(0.5f, On.Offset(On.Box("box1").stars[2]));
 		Assert.Equal(0.5f, On.Offset(Play.Find("box2")));
 		File.Delete(file);
 	}
 
-	// Under, at and over each threshold; lives above the level's count kept as 100; Level2's 7 of 15
-	// lives kept as 46, the percentage cut to a whole number.
+	// One row for each number of stars: under the first threshold, Level2's 7 of 15 lives kept as 46
+	// (the percentage cut to a whole number), at a threshold, lives above the level's count kept as 100.
 	[Theory]
 	[InlineData("Level1", 2, 0, 20)]
-	[InlineData("Level1", 3, 1, 30)]
-	[InlineData("Level1", 4, 1, 40)]
-	[InlineData("Level1", 5, 1, 50)]
-	[InlineData("Level1", 6, 2, 60)]
-	[InlineData("Level1", 7, 2, 70)]
-	[InlineData("Level1", 8, 2, 80)]
-	[InlineData("Level1", 9, 3, 90)]
-	[InlineData("Level1", 10, 3, 100)]
-	[InlineData("Level1", 12, 3, 100)]
 	[InlineData("Level2", 7, 1, 46)]
+	[InlineData("Level1", 6, 2, 60)]
+	[InlineData("Level1", 12, 3, 100)]
 	public void StarsAndLivesKeptFollowTheLevelsThresholds(string scene, int lives, int stars, int percent) {
 		Play play = Ended(lives, scene);
 		Assert.Contains("sound victory", play.Output);

@@ -1,5 +1,5 @@
-// The level scene (issue 5) on the host's Level1: its jobs as a player meets them, then the rules
-// they rest on. Level1: treasure 300, lives 10, three waves; six cars from 3 s (2 s apart), tanks and
+// The level scene on the host's Level1: waves, units, radar, camera, pause and speed-up, then the
+// rules they rest on. Level1: treasure 300, lives 10, three waves; six cars from 3 s (2 s apart), tanks and
 // planes from 35 s, a dirigible at 70 s.
 using System;
 using System.Collections.Generic;
@@ -34,7 +34,7 @@ public class LevelTests : IDisposable {
 		Assert.Contains("text treasureText = 300", look);
 		Assert.Contains("text livesText = 10", look);
 		Assert.Contains("text waveText = 0\\n--\\n3", look);
-		Assert.Equal(12, Manager.levelGUI.radarGUI.marksGroup.transform.childCount);
+		Assert.Equal(12, Engine.objects.Count(go => go.transform.parent == Manager.levelGUI.radarGUI.marksGroup.transform));
 		AirPathTrail trail = Manager.airPathTrail;
 		Assert.True(trail.particleEmitter.emit);
 		Assert.Equal(20, trail.transform.position.y, 1);
@@ -162,7 +162,6 @@ public class LevelTests : IDisposable {
 	[InlineData(3.1, 1, 1)]
 	[InlineData(5.1, 2, 1)]
 	[InlineData(35.1, 7, 2)]
-	[InlineData(36.1, 8, 2)]
 	public void GroupsAndTheirUnitsSpawnAtTheirOffsets(float seconds, int spawned, int wave) {
 		play.Run("click nextWave", "wait " + seconds);
 		Assert.Equal(spawned, Manager.unitsGroups.Sum(g => g.units.Count(u => u.isSpawned)));

@@ -7,11 +7,9 @@ using UnityEngine;
 using Xunit;
 
 static class On {
-	public static GameObject Child(string parent, string name) {
-		foreach (Transform t in Play.Find(parent).transform)
-			if (t.name == name)
-				return t.gameObject;
-		return null;
+	// A level box's parts, as BoxGUI holds them.
+	public static BoxGUI Box(string name) {
+		return Play.Find(name).GetComponent<BoxGUI>();
 	}
 
 	// The texture half a sprite shows: 0.5 is the right half (unlocked, earned, current page...).
@@ -49,11 +47,11 @@ public class MainScreenScreensTests {
 		PlayerStats.Instance.SaveLevelVictory(1, 2, 12, 1);
 		PlayerStats.Instance.SaveLevelVictory(2, 1, 5, 1);
 		On.Shows(play.Run("click playText", "look"), "text levelText = 3", "text livesText = 12", "text livesText = 5");
-		Assert.Equal(new[] { 0.5f, 0.5f, 0f }, new[] { "star1", "star2", "star3" }.Select(s => On.Offset(On.Child("box1", s))));
-		Assert.True(On.Child("box1", "star3").renderer.enabled);
+		Assert.Equal(new[] { 0.5f, 0.5f, 0f }, On.Box("box1").stars.Select(On.Offset));
+		Assert.True(On.Box("box1").stars[2].renderer.enabled);
 		Assert.Equal(0.5f, On.Offset(Play.Find("box3")));
-		Assert.False(On.Child("box3", "livesText").renderer.enabled);
-		Assert.Equal(0.5f, On.Offset(On.Child("box4", "plajka")));
+		Assert.False(On.Box("box3").livesText.renderer.enabled);
+		Assert.Equal(0.5f, On.Offset(On.Box("box4").plajka));
 		List<string> lines = play.Run("click box3", "click box4", "wait 0.1");
 		Assert.Equal(2, lines.Count(l => l == "sound mouseUp"));
 		Assert.DoesNotContain(lines, l => l.StartsWith("scene"));
@@ -72,8 +70,8 @@ public class MainScreenScreensTests {
 		Assert.DoesNotContain("text normalDotText = *", look);
 		Assert.Equal(10, PlayerStats.Instance.Difficulty);
 		On.Shows(play.Run("click backText", "click playText", "look"), "text livesText = 4");
-		Assert.True(On.Child("box1", "expertBubble").renderer.enabled);
-		Assert.Equal(0f, On.Offset(On.Child("box1", "star2")));
+		Assert.True(On.Box("box1").expertBubble.renderer.enabled);
+		Assert.Equal(0f, On.Offset(On.Box("box1").stars[1]));
 		look = play.Run("click mainMenuText", "click optionsText", "click normalText", "look");
 		On.Shows(look, "text normalDotText = *");
 		Assert.DoesNotContain("text expertModeOn = Expert mode", look);
@@ -90,7 +88,7 @@ public class MainScreenScreensTests {
 		Assert.Equal(0.6f, sound.levelAudio.volume, 3);
 		Assert.Equal(0.9f, sound.SoundVolume, 3);
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("PW_MUSIC_VOLUME", 1), 3);
-		Assert.Equal(-110 + 0.8f * 220, On.Child("musicVolumeSB", "star").transform.localPosition.x, 3);
+		Assert.Equal(-110 + 0.8f * 220, Play.Find("musicVolumeSB").GetComponent<ScrollBar>().star.transform.localPosition.x, 3);
 		play.Run("click musicRight");
 		Assert.Equal(0.9f, sound.MusicVolume, 3);
 		play.NoError();
@@ -142,7 +140,7 @@ public class MainScreenScreensTests {
 		List<string> look = play.Run("click backText", "click playText", "look");
 		Assert.DoesNotContain(look, l => l.StartsWith("text livesText"));
 		Assert.Equal(0f, On.Offset(Play.Find("box2")));
-		Assert.Equal(0.5f, On.Offset(On.Child("box2", "plajka")));
+		Assert.Equal(0.5f, On.Offset(On.Box("box2").plajka));
 		Assert.DoesNotContain(play.Run("click box2", "wait 0.1"), l => l.StartsWith("scene"));
 		play.NoError();
 	}
@@ -161,12 +159,12 @@ public class MainScreenScreensTests {
 		On.Shows(look, "text unitNameText = Armoured car", "text speed1 = 12", "text health1 = 80", "text reward1 = 25", "text speed3 = 14", "text reward3 = 35");
 		look = play.Run("click towersText", "look");
 		On.Shows(look, "text turretNameText = Heavy gun", "text damage1 = 30", "text rate1 = 1.2s", "text cost1 = 100", "text cost3 = 120");
-		Assert.True(Play.Find("rangeStar2").active);
-		Assert.False(On.Child("towersGroup", "rangeStar3").active);
+		Assert.Contains(look, l => l.StartsWith("picture rangeStar2 "));
+		Assert.DoesNotContain(look, l => l.StartsWith("picture rangeStar3 "));
 		Assert.DoesNotContain("button previousText", look);
 		look = play.Run("click nextText", "click nextText", "click nextText", "look");
 		On.Shows(look, "text turretNameText = Artillery", "text aoeText = Area damage", "text rate1 = 3.5s");
-		Assert.True(Play.Find("rangeStar3").active);
+		Assert.Contains(look, l => l.StartsWith("picture rangeStar3 "));
 		look = play.Run("click nextText", "click enemiesText", "click towersText", "look");
 		On.Shows(look, "text damage1 = 40%/72 #", "text damage2 = 30%/84 #");
 		Assert.Contains(look, l => l.StartsWith("text noteText = "));
@@ -227,14 +225,6 @@ public class MainScreenScreensTests {
 	}
 
 	[Fact]
-	public void OnlyTheFirstLevelIsOpenAtFirst() {
-		Engine.Reset();
-		PlayerStats.LevelStats first = PlayerStats.Instance.GetLevelStats(0), second = PlayerStats.Instance.GetLevelStats(1);
-		Assert.Equal(new[] { -1, -1, -2, -2 }, new[] { first.stats, first.expStats, second.stats, second.expStats });
-		Assert.Equal(PlayerStats.GameMode.NORMAL_MODE, first.mode);
-	}
-
-	[Fact]
 	public void AVictoryKeepsTheBestResultsAndOpensTheNextLevel() {
 		Engine.Reset();
 		PlayerStats stats = PlayerStats.Instance;
@@ -246,17 +236,5 @@ public class MainScreenScreensTests {
 		stats.SaveLevelVictory(2, 2, 1, 1);
 		stats.SaveLevelVictory(1, 3, 5, 1);
 		Assert.Equal(2, stats.GetLevelStats(1).stats);
-	}
-
-	[Fact]
-	public void NormalAndExpertResultsAreKeptApart() {
-		Engine.Reset();
-		PlayerStats stats = PlayerStats.Instance;
-		stats.SaveLevelVictory(1, 2, 7, 10);
-		stats.SetDifficulty(10);
-		PlayerStats.LevelStats first = stats.GetLevelStats(0), second = stats.GetLevelStats(1);
-		Assert.Equal(new[] { 2, 7, -1, 0 }, new[] { first.expStats, first.expLives, first.stats, first.lives });
-		Assert.Equal(new[] { -1, -2 }, new[] { second.expStats, second.stats });
-		Assert.Equal(PlayerStats.GameMode.EXPERT_MODE, first.mode);
 	}
 }

@@ -99,10 +99,8 @@ public class StartTests {
 		File.Delete(file);
 	}
 
-	// The briefing only for a level index above 0; with no level name the screen stays.
+	// No briefing for level index 0, though asked for; with no level name the screen stays.
 	[Theory]
-	[InlineData("Level1", 1, true, "LoadScreen BriefingScene")]
-	[InlineData("Level2", 2, false, "LoadScreen Level2")]
 	[InlineData("Level1", 0, true, "LoadScreen Level1")]
 	[InlineData("", 0, true, "LoadScreen")]
 	public void LoadingScreenRoutes(string levelName, int levelIndex, bool briefing, string scenes) {

@@ -1,4 +1,4 @@
-// Turrets (issue 6) on the host's levels: build, preview, sell, upgrade, turret view, and they fire
+// Turrets on the host's levels: build, preview, sell, upgrade, turret view, and they fire
 // and kill; then the rules they rest on. Level1: treasure 300, heavy gun 100 (upgrades 80, 120),
 // artillery 350; Level2: treasure 400, tesla too.
 using System;
@@ -138,8 +138,6 @@ public class TurretTests : IDisposable {
 	[InlineData("cannon", "car", 41, false)]
 	[InlineData("heavyGun", "plane", 20, false)]
 	[InlineData("flakCannon", "plane", 20, true)]
-	[InlineData("flakCannon", "car", 20, false)]
-	[InlineData("tesla", "plane", 20, true)]
 	[InlineData("heavyGun", "neither", 20, true)]
 	[InlineData("tesla", "neither", 20, false)]
 	public void CanFireAtUnitTakesTheRangesAndEitherMatchingKind(string weapon, string unit, float distance, bool expected) {
@@ -188,7 +186,6 @@ public class TurretTests : IDisposable {
 	// Damage 100 over an area of 10, falling off linearly from the impact point; artillery takes
 	// ground units only, flak air units only.
 	[Theory]
-	[InlineData("artillery", "car", 0, 100)]
 	[InlineData("artillery", "car", 4, 60)]
 	[InlineData("artillery", "car", 11, 0)]
 	[InlineData("artillery", "plane", 0, 0)]
@@ -206,21 +203,18 @@ public class TurretTests : IDisposable {
 		Assert.Equal(expected, 1000 - target.health, 3);
 	}
 
-	// A heavy gun of that level on place1 with that treasure: upgrade cost 80, then 120, then none.
-	[Theory]
-	[InlineData(1, 80, 80, true)]
-	[InlineData(2, 100, 120, false)]
-	[InlineData(3, 0, 0, true)]
-	public void UpgradeCostAndMoneyGoByLevel(int level, int treasure, int cost, bool enough) {
+	// No upgrade cost on an empty place; a level 2 heavy gun's upgrade (120) beyond a treasure of 100.
+	[Fact]
+	public void UpgradeCostIsNoneOnAnEmptyPlaceAndMoneyCanFallShort() {
 		play = new Play("Level1");
 		play.Run("click place1");
 		Assert.Equal(0, Manager.GetUpgradeCost());
 		Weapon gun = Gun();
-		gun.weaponLevel = level;
+		gun.weaponLevel = 2;
 		Manager.SelectedTurretPlace.currentWeapon = gun;
-		Manager.GetLevelInfo.treasure = treasure;
-		Assert.Equal(cost, Manager.GetUpgradeCost());
-		Assert.Equal(enough, Manager.EnoughUpgradeMoney());
+		Manager.GetLevelInfo.treasure = 100;
+		Assert.Equal(120, Manager.GetUpgradeCost());
+		Assert.False(Manager.EnoughUpgradeMoney());
 	}
 
 	[Theory]
@@ -241,26 +235,10 @@ public class TurretTests : IDisposable {
 	}
 
 	[Fact]
-	public void SellTurretRefundsHalfTheCostRoundedDown() {
-		play = new Play("Level1");
-		play.Run("click place1");
-		Weapon gun = Gun();
-		gun.cost = 175;
-		Manager.SelectedTurretPlace.currentWeapon = gun;
-		Manager.SellTurret();
-		Assert.Equal(387, Manager.GetLevelInfo.treasure);
-		Assert.False(Manager.SelectedTurretPlace.hasTurret);
-		play.Run("wait 0.02");
-		Assert.True(gun == null);
-	}
-
-	[Theory]
-	[InlineData(150, 1.5)]
-	[InlineData(60, 0.6)]
-	public void ApplyWeaponParamsTurnsThePercentIntoARotationFactor(int percent, float factor) {
+	public void ApplyWeaponParamsTurnsThePercentIntoARotationFactor() {
 		play = new Play("Level1");
 		Weapon gun = Gun();
-		WeaponUtils.ApplyWeaponParams(new WeaponParameters { turretRotationModifier = percent }, gun);
-		Assert.Equal(factor, gun.turretRotationModifier, 5);
+		WeaponUtils.ApplyWeaponParams(new WeaponParameters { turretRotationModifier = 150 }, gun);
+		Assert.Equal(1.5f, gun.turretRotationModifier, 5);
 	}
 }

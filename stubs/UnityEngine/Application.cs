@@ -155,9 +155,5 @@ namespace UnityEngine {
 		public static void Log(object message) {
 			Engine.Log(Convert.ToString(message, CultureInfo.InvariantCulture));
 		}
-
-		public static void LogError(object message) {
-			Engine.Error(Convert.ToString(message, CultureInfo.InvariantCulture));
-		}
 	}
 }

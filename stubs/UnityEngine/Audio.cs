@@ -8,16 +8,12 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1;
 		public float panLevel = 1;
-		public bool isPlaying;
-		public AudioClip lastPlayed;
 
 		public void Play() {
-			isPlaying = true;
 			Report(clip);
 		}
 
 		public void Stop() {
-			isPlaying = false;
 		}
 
 		public void PlayOneShot(AudioClip clip) {
@@ -29,7 +25,6 @@ namespace UnityEngine {
 		}
 
 		void Report(AudioClip played) {
-			lastPlayed = played;
 			if (played != null && gameObject.live)
 				Engine.Output("sound " + played.name);
 		}

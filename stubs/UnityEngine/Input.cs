@@ -26,10 +26,6 @@ namespace UnityEngine {
 			return frameButtons[button];
 		}
 
-		public static bool GetMouseButtonDown(int button) {
-			return frameButtons[button] && !lastButtons[button];
-		}
-
 		public static bool GetMouseButtonUp(int button) {
 			return !frameButtons[button] && lastButtons[button];
 		}

@@ -22,10 +22,7 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		public Texture mainTexture;
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Vector2 mainTextureOffset {
 			get { return GetTextureOffset("_MainTex"); }
@@ -33,16 +30,9 @@ namespace UnityEngine {
 		}
 
 		public void SetFloat(string propertyName, float value) {
-			floats[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName) {
-			float v;
-			return floats.TryGetValue(propertyName, out v) ? v : 0;
 		}
 
 		public void SetColor(string propertyName, Color color) {
-			colors[propertyName] = color;
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
@@ -55,16 +45,11 @@ namespace UnityEngine {
 		}
 
 		public void SetTextureScale(string propertyName, Vector2 scale) {
-			scales[propertyName] = scale;
 		}
-
 
 		internal Material Copy() {
 			Material m = (Material)MemberwiseClone();
-			m.floats = new Dictionary<string, float>(floats);
-			m.colors = new Dictionary<string, Color>(colors);
 			m.offsets = new Dictionary<string, Vector2>(offsets);
-			m.scales = new Dictionary<string, Vector2>(scales);
 			return m;
 		}
 	}
@@ -89,15 +74,7 @@ namespace UnityEngine {
 	}
 
 	public class LineRenderer : Renderer {
-		public Vector3[] positions = new Vector3[2];
-
 		public void SetPosition(int index, Vector3 position) {
-			positions[index] = position;
-		}
-
-		internal override void Cloned() {
-			base.Cloned();
-			positions = (Vector3[])positions.Clone();
 		}
 	}
 
@@ -128,16 +105,11 @@ namespace UnityEngine {
 		public bool emit;
 		public float minEnergy = 1;
 		public float maxEnergy = 1;
-		// How many bursts Emit() has made, and how much time Simulate has run.
-		public int emitted;
-		public float simulated;
 
 		public void Emit() {
-			emitted++;
 		}
 
 		public void Simulate(float deltaTime) {
-			simulated += deltaTime;
 		}
 	}
 }

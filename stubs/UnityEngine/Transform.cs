@@ -1,10 +1,9 @@
 // A stand-in for the Unity engine, not the engine: Transform, in Unity's conventions (left-handed,
 // +Y up, +Z forward); setting the parent keeps the world position.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
 		Vector3 localScl = Vector3.one;
@@ -90,14 +89,6 @@ namespace UnityEngine {
 
 		public Transform root {
 			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount {
-			get { return children.Count; }
-		}
-
-		public IEnumerator GetEnumerator() {
-			return children.ToArray().GetEnumerator();
 		}
 
 		public Vector3 TransformPoint(Vector3 point) {
