@@ -1,5 +1,6 @@
 // The end of a level: victory and defeat menus, replay, main menu, next, results kept across a
-// restart; then the rules: stars by the thresholds, the lives percentage, saved once, expert apart. Level1: lives 10, stars at 3, 6 and 9 lives; Level2: lives 15.
+// restart; then the rules: stars by the thresholds, the lives percentage, saved once, expert apart.
+// Level1: lives 10, stars at 3, 6 and 9 lives; Level2: lives 15.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 // The level scene on the host's Level1: waves, units, radar, camera, pause and speed-up, then the
-// rules they rest on. Level1: treasure 300, lives 10, three waves; six cars from 3 s (2 s apart), tanks and
-// planes from 35 s, a dirigible at 70 s.
+// rules they rest on. Level1: treasure 300, lives 10, three waves; six cars from 3 s (2 s apart),
+// tanks and planes from 35 s, a dirigible at 70 s.
 using System;
 using System.Collections.Generic;
 using System.Linq;
