@@ -171,6 +171,10 @@ public class Host {
 				output.WriteLine("text " + go.name + " = " + Escape(text.text));
 			else if (go.renderer != null && go.layer == Make.GuiLayer) {
 				string picture = string.Format(CultureInfo.InvariantCulture, "picture {0} {1:F0} {2:F0}", go.name, at.Value.x, at.Value.y);
+				// The scripts swap in another material for a card or a map.
+				string material = go.renderer.material.name;
+				if (material != go.name.Replace("(Clone)", ""))
+					picture += " showing " + material;
 				// The scripts show a lit star or a won box by the texture's offset.
 				Vector2 offset = go.renderer.material.mainTextureOffset;
 				if (offset != Vector2.zero)
