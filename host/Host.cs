@@ -14,7 +14,7 @@ public class Host {
 	// prefsFile null keeps the player prefs in memory only.
 	public Host(TextWriter output, string prefsFile, int shaderLevel) {
 		this.output = output;
-		// The scripts read numbers from their XML with the current culture; the data uses dots.
+		// Numbers on screen and in the output have a dot, whatever the machine's culture.
 		CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Engine.Output = output.WriteLine;

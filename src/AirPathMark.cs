@@ -105,7 +105,7 @@ public class AirPathMark : MonoBehaviour
             // Carried into the next group as its first two vertices, so neighbouring groups share
             // an edge position.
             v5 = vertices[i * 6 + 4];
-            v6 = vertices[i * 6 + 3];
+            v6 = vertices[i * 6 + 5];
 
             // Задаем UV координаты:
             uv[i * 6 + 0] = new Vector2(0, 0);

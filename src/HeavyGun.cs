@@ -37,9 +37,7 @@ public class HeavyGun : Weapon {
             instance.transform.forward = weaponBreech.transform.forward;
             instance.rigidbody.AddForce(weaponBreech.transform.forward * projectileSpeed, ForceMode.VelocityChange);
             audio.PlayOneShot(audio.clip, SoundManager.Instance.SoundVolume);
-            // The next shot waits two intervals, because this already adds projectileFriquency and
-            // the check adds it again. At 0.2 that is 0.4 s.
-            lasBurstTime = Time.time + projectileFriquency;
+            lasBurstTime = Time.time;
             burstNumber++;
             if (burstNumber >= projectileNumber)
             {

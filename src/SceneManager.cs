@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 
@@ -482,10 +483,9 @@ public class SceneManager : MonoBehaviour {
 		foreach(XmlNode unitGroup in unitsGroupsInfo) {
 			UnitsGroup uGroup = new UnitsGroup();
 			uGroup.wave = Convert.ToInt32(unitGroup.Attributes["wave"].Value);
-			// Convert.ToSingle parses with the current culture, so the decimal separator in the
-			// file must match it.
-			uGroup.speed = Convert.ToSingle(unitGroup.Attributes["speed"].Value);
-			uGroup.spawnTime = Convert.ToSingle(unitGroup.Attributes["spawn_time"].Value);
+			// Numbers use a dot, whatever the system's culture.
+			uGroup.speed = Convert.ToSingle(unitGroup.Attributes["speed"].Value, CultureInfo.InvariantCulture);
+			uGroup.spawnTime = Convert.ToSingle(unitGroup.Attributes["spawn_time"].Value, CultureInfo.InvariantCulture);
 			
 			// Busca todas as unidades do grupo
 			XmlNodeList unitsGroupInfo = unitGroup.SelectNodes("unit");
@@ -572,7 +572,7 @@ public class SceneManager : MonoBehaviour {
 					break;
 				}
 				
-				guGroupUnit.spawnTime = Convert.ToSingle(unitGroupUnit.Attributes["spawn_time"].Value);
+				guGroupUnit.spawnTime = Convert.ToSingle(unitGroupUnit.Attributes["spawn_time"].Value, CultureInfo.InvariantCulture);
 				
 				uGroup.units[idxUnitGroup] = guGroupUnit;
 				idxUnitGroup++;

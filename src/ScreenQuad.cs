@@ -20,10 +20,10 @@ public class ScreenQuad : MonoBehaviour
 	
 	private Vector2[] uv =
 	{
-		new Vector2(0, 0),
-		new Vector2(1, 0),
+		Vector2.up,
 		Vector2.up + Vector2.right,
-		Vector2.up
+		Vector2.right,
+		Vector2.zero
 	};
 
 	private int[] triangles =

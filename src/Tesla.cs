@@ -43,7 +43,7 @@ public class Tesla : Weapon {
                 instance.transform.forward = weaponBreech.transform.forward;
             }
             audio.PlayOneShot(audio.clip, SoundManager.Instance.SoundVolume);
-            lasBurstTime = Time.time + projectileFriquency;
+            lasBurstTime = Time.time;
             burstNumber++;
             if (burstNumber >= projectileNumber)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -131,12 +132,12 @@ public class UnitUtils {
         if(unitNode!=null)
         {
             unitDesc = new UnitParameters();
-            unitDesc.health = Convert.ToSingle(unitNode.Attributes["health"].Value);
-            unitDesc.speed = Convert.ToSingle(unitNode.Attributes["speed"].Value);
+            unitDesc.health = Convert.ToSingle(unitNode.Attributes["health"].Value, CultureInfo.InvariantCulture);
+            unitDesc.speed = Convert.ToSingle(unitNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
             // is_air_unit must be an integer string, while is_ground_unit is parsed as a float, so
             // "1.0" passes only the ground check.
             unitDesc.isAirUnit = Convert.ToInt32(unitNode.Attributes["is_air_unit"].Value) == 1;
-            unitDesc.isGroundUnit = Convert.ToSingle(unitNode.Attributes["is_ground_unit"].Value) == 1.0f;
+            unitDesc.isGroundUnit = Convert.ToSingle(unitNode.Attributes["is_ground_unit"].Value, CultureInfo.InvariantCulture) == 1.0f;
             unitDesc.cost = Convert.ToInt32(unitNode.Attributes["cost"].Value);
         }
         return unitDesc;

@@ -301,8 +301,10 @@ public class Weapon : MonoBehaviour {
         float v = projectileSpeed;
         float u = currentTarget.CurrentSpeed;
 		
-        // If u is 0 this gives infinity and the result collapses to 0; if v equals u, delta is 0
-        // and the division is undefined.
+        // A target standing still is aimed at directly; if v equals u, delta is 0 and the division
+        // is undefined.
+        if (u == 0)
+            return 0.0f;
         float delta = (v * v) / (u * u) - 1;
         float bb = 2.0f * dst * angle;
         float ac = -dst*dst;

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using System.Globalization;
 using System.Xml;
 
 public class WeaponUtils
@@ -53,19 +54,18 @@ public class WeaponUtils
             weaponParameters = new WeaponParameters();
 
             // Every attribute below is required; a missing one makes the indexer return null and
-            // reading Value throws. Convert uses the current culture, so the decimal separator
-            // must match it.
-            weaponParameters.damage = System.Convert.ToSingle(node.Attributes["damage"].Value);
-            weaponParameters.minDistance = System.Convert.ToSingle(node.Attributes["min_distance"].Value);
-            weaponParameters.maxDistance = System.Convert.ToSingle(node.Attributes["max_distance"].Value);
-            weaponParameters.fireRate = System.Convert.ToSingle(node.Attributes["fire_rate"].Value);
-            weaponParameters.projectileSpeed = System.Convert.ToSingle(node.Attributes["projectile_speed"].Value);
+            // reading Value throws. Numbers use a dot, whatever the system's culture.
+            weaponParameters.damage = System.Convert.ToSingle(node.Attributes["damage"].Value, CultureInfo.InvariantCulture);
+            weaponParameters.minDistance = System.Convert.ToSingle(node.Attributes["min_distance"].Value, CultureInfo.InvariantCulture);
+            weaponParameters.maxDistance = System.Convert.ToSingle(node.Attributes["max_distance"].Value, CultureInfo.InvariantCulture);
+            weaponParameters.fireRate = System.Convert.ToSingle(node.Attributes["fire_rate"].Value, CultureInfo.InvariantCulture);
+            weaponParameters.projectileSpeed = System.Convert.ToSingle(node.Attributes["projectile_speed"].Value, CultureInfo.InvariantCulture);
             // Only the exact value 1 means true; 0, 2 or -1 all give false.
             weaponParameters.canTargetAirUnits = System.Convert.ToInt32(node.Attributes["can_target_air_units"].Value) == 1 ? true : false;
             weaponParameters.canTargetGroundUnits = System.Convert.ToInt32(node.Attributes["can_target_ground_units"].Value) == 1 ? true : false;
             weaponParameters.projectileNumber = System.Convert.ToInt32(node.Attributes["projectile_number"].Value);
-            weaponParameters.projectileFriquency = System.Convert.ToSingle(node.Attributes["projectile_friquency"].Value);
-            weaponParameters.areaOfEffect = System.Convert.ToSingle(node.Attributes["area_of_effect"].Value);
+            weaponParameters.projectileFriquency = System.Convert.ToSingle(node.Attributes["projectile_friquency"].Value, CultureInfo.InvariantCulture);
+            weaponParameters.areaOfEffect = System.Convert.ToSingle(node.Attributes["area_of_effect"].Value, CultureInfo.InvariantCulture);
             weaponParameters.cost = System.Convert.ToInt32(node.Attributes["cost"].Value);
             weaponParameters.upgrade_cost_1 = System.Convert.ToInt32(node.Attributes["upgrade_cost_1"].Value);
             weaponParameters.upgrade_cost_2 = System.Convert.ToInt32(node.Attributes["upgrade_cost_2"].Value);

@@ -38,6 +38,9 @@ public class LevelTests : IDisposable {
 		AirPathTrail trail = Manager.airPathTrail;
 		Assert.True(trail.particleEmitter.emit);
 		Assert.Equal(20, trail.transform.position.y, 1);
+		// The air path's mark: the second leg's piece starts square across that leg.
+		Vector3[] mark = Play.Find("airPathMark").GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(0, Vector3.Dot(mark[6] - mark[7], Manager.airWayPoints[2].position - Manager.airWayPoints[1].position), 3);
 	}
 
 	[Fact]
@@ -79,6 +82,10 @@ public class LevelTests : IDisposable {
 	[Fact]
 	public void RadarMarksScrollAndHideOffTheStrip() {
 		Assert.Equal(6, MarksShown());
+		// The strip's picture upright: each corner of its quad takes that corner of the texture.
+		Mesh strip = Manager.levelGUI.radarGUI.GetComponent<MeshFilter>().mesh;
+		for (int i = 0; i < 4; i++)
+			Assert.Equal(new Vector2(strip.vertices[i].x, strip.vertices[i].y), strip.uv[i]);
 		play.Run("click nextWave", "wait 22");
 		Assert.InRange(Manager.levelGUI.radarGUI.marksGroup.transform.localPosition.x, -463, -461);
 		Assert.Equal(5, MarksShown());

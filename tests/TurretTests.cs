@@ -3,6 +3,7 @@
 // artillery 350; Level2: treasure 400, tesla too.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +87,48 @@ public class TurretTests : IDisposable {
 		play.Run("click nextWave", "wait 16");
 		Unit car = Manager.Units.Values[0];
 		Assert.Equal(car.speed * 0.4f, car.CurrentSpeed, 3);
+	}
+
+	// Tesla: two arcs 0.2 s apart each burst.
+	[Fact]
+	public void ABurstsShotsComeTheirIntervalApart() {
+		Built("Level2", "place2", "buttonTesla");
+		play.Run("click nextWave");
+		List<float> shots = new List<float>();
+		while (shots.Count < 2 && Time.time < 30)
+			if (play.Run("wait 0.02").Contains("sound teslaShot"))
+				shots.Add(Time.time);
+		Assert.InRange(shots[1] - shots[0], 0.19f, 0.25f);
+	}
+
+	// A still car 20 to the side of a heavy gun; then artillery 50 off the cars' first leg, a car
+	// on it at 10 a second: the barrel turns to where the car will be when the shell arrives.
+	[Fact]
+	public void TurretsAimAtAStillUnitAndLeadAMovingOne() {
+		play = new Play("Level1");
+		Unit still = Clone<Unit>(Manager.car1Prefab, new Vector3(20, 0, 0));
+		still.speed = 0;
+		still.Index = 100;
+		Manager.Units.Add(100, still);
+		Weapon gun = Clone<Weapon>(Manager.heavyGunTurretPrefab, Vector3.zero);
+		play.Run("wait 1");
+		Assert.InRange(Vector3.Angle(Vector3.right, gun.weaponBase.transform.forward), 0, 1);
+		UnityEngine.Object.Destroy(gun.gameObject);
+
+		Unit car = Clone<Unit>(Manager.car1Prefab, new Vector3(-95, 0, -30));
+		car.health = 10000;
+		car.Index = 101;
+		Manager.Units.Add(101, car);
+		Manager.Units.Remove(100);
+		Weapon artillery = Clone<Weapon>(Manager.artilleryTurretPrefab, new Vector3(-85, 0, -70));
+		play.Run("wait 4");
+		Vector3 d = car.Position - artillery.transform.position;
+		float u = car.CurrentSpeed, v = artillery.projectileSpeed;
+		float b = Vector3.Dot(d, car.transform.forward) * u;
+		float t = (b + Mathf.Sqrt(b * b + (v * v - u * u) * d.sqrMagnitude)) / (v * v - u * u);
+		Vector3 aim = d + car.transform.forward * u * t;
+		aim.y = 0;
+		Assert.InRange(Vector3.Angle(aim, artillery.weaponBase.transform.forward), 0, 1);
 	}
 
 	[Fact]
@@ -232,6 +275,19 @@ public class TurretTests : IDisposable {
 		Assert.Equal(damage, gun.damage);
 		Assert.Equal(fireRate, gun.fireRate);
 		Assert.Equal(level >= 2, gun.level3Part.active);
+	}
+
+	// The data's numbers have a dot, also where the system writes a comma (set after the host's own).
+	[Fact]
+	public void TheDataReadsTheSameUnderACommaCulture() {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			play = new Play("Level1", before: () => CultureInfo.CurrentCulture = new CultureInfo("de-DE"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(6.5f, Manager.tank1_2Prefab.GetComponent<Unit>().speed);
+		Assert.Equal(0.15f, Manager.heavyGunTurretPrefab.GetComponent<Weapon>().projectileFriquency);
 	}
 
 	[Fact]
