@@ -101,7 +101,7 @@ public class TurretTests : IDisposable {
 		Assert.InRange(shots[1] - shots[0], 0.19f, 0.25f);
 	}
 
-	// A still car 20 to the side of a heavy gun; then artillery 50 off the cars' first leg, a car
+	// A still car 20 to the side of a heavy gun; then artillery 40 off the cars' first leg, a car
 	// on it at 10 a second: the barrel turns to where the car will be when the shell arrives.
 	[Fact]
 	public void TurretsAimAtAStillUnitAndLeadAMovingOne() {
