@@ -78,11 +78,11 @@ public class Artillery : Weapon {
         if (squareRootSection < 0) {
             canHit = false;
         } else {
-            squareRootSection = (float) Mathf.Sqrt(squareRootSection);
+            squareRootSection = Mathf.Sqrt(squareRootSection);
             // With x equal to zero the divisor is zero; Atan of an infinity gives plus or minus 90
             // degrees.
-            angleRadPos = (float) Mathf.Atan((v * v + squareRootSection) / (g * x));
-            angleRadNeg = (float) Mathf.Atan((v * v - squareRootSection) / (g * x));
+            angleRadPos = Mathf.Atan((v * v + squareRootSection) / (g * x));
+            angleRadNeg = Mathf.Atan((v * v - squareRootSection) / (g * x));
             canHit = true;
         }
         return canHit;

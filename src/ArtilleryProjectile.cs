@@ -31,7 +31,7 @@ public class ArtilleryProjectile : Projectile {
             {
                 // Example: area 10 and distance 4 give ratio 0.6; distances beyond the area clamp
                 // to 0. An area of 0 divides by zero.
-                float hitRatio = (areaOfEffect - ((Vector3)(unitsHit.Values[i].Position - collisionPoint)).magnitude) / areaOfEffect;
+                float hitRatio = (areaOfEffect - (unitsHit.Values[i].Position - collisionPoint).magnitude) / areaOfEffect;
                 hitRatio = Mathf.Clamp(hitRatio, 0.0f, 1.0f);
                 unitsHit.Values[i].DoDamage(damage * hitRatio);
             }

@@ -25,8 +25,8 @@ public class Bezier
 		// three sections.
 		int numSections = pts.Length - 3;
 		// Clamping keeps t = 1 in the last section: with three sections, currPt 2 and u 1.
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * (float) numSections), numSections - 1);//begins from 0
-		float u = t * (float) numSections - (float) currPt;
+		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);//begins from 0
+		float u = t * numSections - currPt;
 		
 		Vector3 a = pts[currPt];
 		Vector3 b = pts[currPt + 1];
@@ -45,8 +45,8 @@ public class Bezier
 	public Vector3 Velocity(float t)
 	{
 		int numSections = pts.Length - 3;
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * (float) numSections), numSections - 1);
-		float u = t * (float) numSections - (float) currPt;
+		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+		float u = t * numSections - currPt;
 		
 		Vector3 a = pts[currPt];
 		Vector3 b = pts[currPt + 1];
@@ -68,7 +68,7 @@ public class Bezier
 		Vector3 prevPos = Interp(0f);
 		for (int i = 1; i <= 20; i++) 
 		{
-			float pm = (float)i / 20f;
+			float pm = i / 20f;
 			Vector3 currPost = Interp(pm);
 			Gizmos.DrawLine(currPost, prevPos);
 			prevPos = currPost;

@@ -32,7 +32,7 @@ public class FlakProjectile : Projectile {
             {
                 // Linear falloff: at distance 0 the ratio is 1, at distance areaOfEffect or more
                 // it is 0.
-                float hitRatio = (areaOfEffect - ((Vector3)(unitsHit.Values[i].Position - collisionPoint)).magnitude) / areaOfEffect;
+                float hitRatio = (areaOfEffect - (unitsHit.Values[i].Position - collisionPoint).magnitude) / areaOfEffect;
                 hitRatio = Mathf.Clamp(hitRatio, 0.0f, 1.0f);
                 unitsHit.Values[i].DoDamage(damage * hitRatio);
             }

@@ -120,7 +120,7 @@ public class LevelGUI : MonoBehaviour {
 	
 	void Start () {
 		// Any difficulty other than 1 shows the expert label.
-		expertModeOn.renderer.enabled = PlayerStats.Instance.Difficulty != 1 ? true : false;
+		expertModeOn.renderer.enabled = PlayerStats.Instance.Difficulty != 1;
 	}
 	
 	void Update () {

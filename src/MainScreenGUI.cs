@@ -154,7 +154,7 @@ public class MainScreenGUI : MonoBehaviour {
 	}
 	
 	public void UpdateExpertmodeOn() {
-		expertModeOn.renderer.enabled = PlayerStats.Instance.Difficulty != 1 ? true : false;
+		expertModeOn.renderer.enabled = PlayerStats.Instance.Difficulty != 1;
 	}
 
 	public void UpdateGUI () {

@@ -158,8 +158,8 @@ public class OptionsGUI : MonoBehaviour {
 			warning.SetActiveRecursively(false);
 		}
 
-		normalDotText.renderer.enabled = PlayerStats.Instance.Difficulty == 1 ? true : false;
-		expertDotText.renderer.enabled = PlayerStats.Instance.Difficulty == 1 ? false : true;
+		normalDotText.renderer.enabled = PlayerStats.Instance.Difficulty == 1;
+		expertDotText.renderer.enabled = PlayerStats.Instance.Difficulty != 1;
 
 		
 		// The volumes are stored as 0..1 and shown as 0..100 on the bars. Example: 0.35 is shown

@@ -312,7 +312,7 @@ public class SceneManager : MonoBehaviour {
 	bool ExistsUnitsOnStage() {
 		// units holds only live units, because KillUnit removes them before their death animation
 		// ends.
-		return units.Count > 0 ? true : false;
+		return units.Count > 0;
 	}
 	#endregion
 	
@@ -502,7 +502,7 @@ public class SceneManager : MonoBehaviour {
 			foreach(XmlNode unitGroupUnit in unitsGroupInfo) {
 				// Atualiza as informacoes das unidades do grupo
 				GroupUnit guGroupUnit = new GroupUnit();
-				switch(Convert.ToString(unitGroupUnit.Attributes["unit_type"].Value)) {
+				switch(unitGroupUnit.Attributes["unit_type"].Value) {
 				case "CAR1":
 					guGroupUnit.unitType = UnitUtils.UnitType.CAR1;
 					break;
@@ -1202,13 +1202,13 @@ public class SceneManager : MonoBehaviour {
 		// Cycles 1, 2, 3 and back to 1. Time.timeScale follows the value, so timers based on
 		// Time.time also run faster.
 		if (currentSpeedup > 3) currentSpeedup = 1;
-		Time.timeScale = (float) currentSpeedup;
+		Time.timeScale = currentSpeedup;
 		levelGUI.UpdateSpeedupText();
 	}
 
 	public void ResetSpeedup() {
 		currentSpeedup = 1;
-		Time.timeScale = (float) currentSpeedup;
+		Time.timeScale = currentSpeedup;
 		levelGUI.UpdateSpeedupText();
 	}
 	

@@ -156,7 +156,7 @@ public class Weapon : MonoBehaviour {
     /// </summary>
     public bool CanFireAtUnit(Unit unit)
     {
-        float dst = (((Component)unit).transform.position - transform.position).magnitude;
+        float dst = (unit.transform.position - transform.position).magnitude;
         return  dst >= minDistance && dst <= maxDistance &&
                 (unit.IsAirUnit == canTargetAirUnits || unit.IsGroundUnit == canTargetGroundUnits);
     }

@@ -61,8 +61,8 @@ public class WeaponUtils
             weaponParameters.fireRate = System.Convert.ToSingle(node.Attributes["fire_rate"].Value, CultureInfo.InvariantCulture);
             weaponParameters.projectileSpeed = System.Convert.ToSingle(node.Attributes["projectile_speed"].Value, CultureInfo.InvariantCulture);
             // Only the exact value 1 means true; 0, 2 or -1 all give false.
-            weaponParameters.canTargetAirUnits = System.Convert.ToInt32(node.Attributes["can_target_air_units"].Value) == 1 ? true : false;
-            weaponParameters.canTargetGroundUnits = System.Convert.ToInt32(node.Attributes["can_target_ground_units"].Value) == 1 ? true : false;
+            weaponParameters.canTargetAirUnits = System.Convert.ToInt32(node.Attributes["can_target_air_units"].Value) == 1;
+            weaponParameters.canTargetGroundUnits = System.Convert.ToInt32(node.Attributes["can_target_ground_units"].Value) == 1;
             weaponParameters.projectileNumber = System.Convert.ToInt32(node.Attributes["projectile_number"].Value);
             weaponParameters.projectileFriquency = System.Convert.ToSingle(node.Attributes["projectile_friquency"].Value, CultureInfo.InvariantCulture);
             weaponParameters.areaOfEffect = System.Convert.ToSingle(node.Attributes["area_of_effect"].Value, CultureInfo.InvariantCulture);
@@ -101,6 +101,6 @@ public class WeaponUtils
         weapon.upgrade_fire_rate_1 = weaponParameters.upgrade_fire_rate_1;
         weapon.upgrade_fire_rate_2 = weaponParameters.upgrade_fire_rate_2;
         // Percent to factor, for example 150 becomes 1.5 and 100 leaves rotation unchanged.
-        weapon.turretRotationModifier = (float)weaponParameters.turretRotationModifier / 100.0f;
+        weapon.turretRotationModifier = weaponParameters.turretRotationModifier / 100.0f;
     }
 }
