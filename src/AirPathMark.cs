@@ -34,8 +34,8 @@ public class AirPathMark : MonoBehaviour
         Vector3 v5 = Vector3.zero;
         Vector3 v6 = Vector3.zero;
 
-        bool v1_v5_v7defined = false;
-        bool v2_v6_v8defined = false;
+        bool v5Defined = false;
+        bool v6Defined = false;
 
         for (int i = 0; i < airWayPointsLength - 2; i++)
         {
@@ -53,17 +53,17 @@ public class AirPathMark : MonoBehaviour
 
             // Only the first group starts its edge at the first waypoint; later groups reuse the
             // previous group's end vertices.
-            if (!v1_v5_v7defined)
+            if (!v5Defined)
             {
                 // Half-width of 2 units on each side of the path.
                 v5 = v1 + perVect * 2.0f;
-                v1_v5_v7defined = true;
+                v5Defined = true;
             }
 
-            if (!v2_v6_v8defined)
+            if (!v6Defined)
             {
                 v6 = v1 + -1.0f * perVect * 2.0f;
-                v2_v6_v8defined = true;
+                v6Defined = true;
             }
 
 

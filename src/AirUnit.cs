@@ -5,7 +5,7 @@ public class AirUnit : Unit
 {
 	public GameObject[] propellers;
 
-	private bool animateDisolve;
+	private bool animateDissolve;
 	private float dissolveStrength = 1;
 	
     protected override void Awake()
@@ -19,7 +19,7 @@ public class AirUnit : Unit
 
 	protected override void Update()
 	{
-		if(animateDisolve && dissolveStrength > 0)
+		if(animateDissolve && dissolveStrength > 0)
 		{
 			renderer.material.SetFloat("_DissolveStrength", dissolveStrength);
 			for(int i = 0; i < propellers.Length; i++)
@@ -91,7 +91,7 @@ public class AirUnit : Unit
 	private IEnumerator Dissolve()
 	{
 		yield return new WaitForSeconds(3);
-		animateDisolve = true;
+		animateDissolve = true;
 	}
 	
 	

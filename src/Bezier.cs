@@ -69,9 +69,9 @@ public class Bezier
 		for (int i = 1; i <= 20; i++) 
 		{
 			float pm = i / 20f;
-			Vector3 currPost = Interp(pm);
-			Gizmos.DrawLine(currPost, prevPos);
-			prevPos = currPost;
+			Vector3 currPos = Interp(pm);
+			Gizmos.DrawLine(currPos, prevPos);
+			prevPos = currPos;
 		}
 		
 		Gizmos.color = Color.blue;

@@ -222,11 +222,11 @@ public class BuildMenuGUI : MonoBehaviour
 	/// </summary>
 	void CheckAnimation()
 	{
-		isAnimating = buttonHeavyGun.GetComponent<GUIButton2>().IsAnimting
-			|| buttonCannon.GetComponent<GUIButton2>().IsAnimting
-				|| buttonFlakCannon.GetComponent<GUIButton2>().IsAnimting
-					||	buttonArtillery.GetComponent<GUIButton2>().IsAnimting
-					||	buttonTesla.GetComponent<GUIButton2>().IsAnimting;
+		isAnimating = buttonHeavyGun.GetComponent<GUIButton2>().IsAnimating
+			|| buttonCannon.GetComponent<GUIButton2>().IsAnimating
+				|| buttonFlakCannon.GetComponent<GUIButton2>().IsAnimating
+					||	buttonArtillery.GetComponent<GUIButton2>().IsAnimating
+					||	buttonTesla.GetComponent<GUIButton2>().IsAnimating;
 	}
     
 	#endregion

@@ -4,7 +4,7 @@ using System.Collections;
 public class CarUnit : GroundUnit
 {
 	public GameObject[] wheels;
-	private bool animateDisolve;
+	private bool animateDissolve;
 	private float dissolveStrength = 1;
 	
     protected override void Start()
@@ -22,7 +22,7 @@ public class CarUnit : GroundUnit
     
     protected override void Update()
     {
-		if(animateDisolve && dissolveStrength > 0)
+		if(animateDissolve && dissolveStrength > 0)
 		{
 			renderer.material.SetFloat("_DissolveStrength", dissolveStrength);
 			for(int i = 0; i < wheels.Length; i++)
@@ -71,7 +71,7 @@ public class CarUnit : GroundUnit
 	private IEnumerator Dissolve()
 	{
 		yield return new WaitForSeconds(3);
-		animateDisolve = true;
+		animateDissolve = true;
 	}
 
 #if UNITY_EDITOR

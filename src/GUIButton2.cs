@@ -15,7 +15,7 @@ public class GUIButton2 : MonoBehaviour
 	
 	bool isSelected = false;
 
-	public bool IsAnimting {
+	public bool IsAnimating {
 		get{ return targetX != transform.localPosition.x; }
 	}
 
@@ -85,7 +85,7 @@ public class GUIButton2 : MonoBehaviour
 		if (targetX != transform.localPosition.x) {
 			Vector3 pos = transform.localPosition;
 			// Moves 512 units per second, so hidden to MAX_BUILD_X (223 units) takes about 0.44 s.
-			// Snapping within 1 unit lets IsAnimting reach false.
+			// Snapping within 1 unit lets IsAnimating reach false.
 			pos.x = Mathf.MoveTowards (pos.x, targetX, 512.0f * Time.deltaTime);
 			if (Mathf.Abs (pos.x - targetX) < 1) {
 				pos.x = targetX;

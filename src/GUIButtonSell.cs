@@ -8,7 +8,7 @@ public class GUIButtonSell : MonoBehaviour
 {
 	float targetX = -95f;
 
-	public bool IsAnimting {
+	public bool IsAnimating {
 		get{ return targetX != transform.localPosition.x; }
 	}
 

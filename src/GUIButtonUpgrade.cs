@@ -5,7 +5,7 @@ public class GUIButtonUpgrade : MonoBehaviour
 	float targetX = -95f;
 	bool isSelected = false;
 
-	public bool IsAnimting {
+	public bool IsAnimating {
 		get{ return targetX != transform.localPosition.x; }
 	}
 

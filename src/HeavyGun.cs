@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class HeavyGun : Weapon {
     private int burstNumber = 0;
-    private float lasBurstTime = 0;
+    private float lastBurstTime = 0;
     private bool burstOn = false;
 
     protected override void Update()
@@ -29,7 +29,7 @@ public class HeavyGun : Weapon {
             nextFireTime = Time.time + fireRate / 1000.0f;
         }
 
-        if (burstOn && Time.time > lasBurstTime + projectileFriquency)
+        if (burstOn && Time.time > lastBurstTime + projectileFriquency)
         {
             GameObject instance = (GameObject)Instantiate(projectile, projectileSpawnPosition.position, Quaternion.identity);
             Projectile projScript = instance.GetComponent<Projectile>();
@@ -37,7 +37,7 @@ public class HeavyGun : Weapon {
             instance.transform.forward = weaponBreech.transform.forward;
             instance.rigidbody.AddForce(weaponBreech.transform.forward * projectileSpeed, ForceMode.VelocityChange);
             audio.PlayOneShot(audio.clip, SoundManager.Instance.SoundVolume);
-            lasBurstTime = Time.time;
+            lastBurstTime = Time.time;
             burstNumber++;
             if (burstNumber >= projectileNumber)
             {

@@ -114,9 +114,9 @@ public class SellMenuGUI : MonoBehaviour {
 	}
 
 	void CheckAnimation() {
-		isAnimating = buttonSell.GetComponent<GUIButtonSell>().IsAnimting
-			|| buttonUpgrade.GetComponent<GUIButtonUpgrade>().IsAnimting
-				|| turretInfo.GetComponent<GUITurretInfo>().IsAnimting;
+		isAnimating = buttonSell.GetComponent<GUIButtonSell>().IsAnimating
+			|| buttonUpgrade.GetComponent<GUIButtonUpgrade>().IsAnimating
+				|| turretInfo.GetComponent<GUITurretInfo>().IsAnimating;
 	}
 
 	#endregion

@@ -4,12 +4,12 @@ using System.Collections;
 public class TankUnit : GroundUnit
 {
 	public GameObject[] treads;
-	private bool animateDisolve;
+	private bool animateDissolve;
 	private float dissolveStrength = 1;
 	
 	protected override void Update()
 	{
-		if(animateDisolve && dissolveStrength > 0)
+		if(animateDissolve && dissolveStrength > 0)
 		{
 			renderer.material.SetFloat("_DissolveStrength", dissolveStrength);
 			for(int i = 0; i < treads.Length; i++)
@@ -58,7 +58,7 @@ public class TankUnit : GroundUnit
 	private IEnumerator Dissolve()
 	{
 		yield return new WaitForSeconds(3);
-		animateDisolve = true;
+		animateDissolve = true;
 	}
 
 #if UNITY_EDITOR

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Tesla : Weapon {
     private int burstNumber = 0;
-    private float lasBurstTime = 0;
+    private float lastBurstTime = 0;
     private bool burstOn = false;
 
     protected override void Update()
@@ -27,7 +27,7 @@ public class Tesla : Weapon {
             nextFireTime = Time.time + fireRate / 1000.0f;
         }
 
-        if (burstOn && Time.time > lasBurstTime + projectileFriquency)
+        if (burstOn && Time.time > lastBurstTime + projectileFriquency)
         {
             GameObject instance = (GameObject)Instantiate(projectile, projectileSpawnPosition.position, Quaternion.identity);
             TeslaProjectile projScript = instance.GetComponent<TeslaProjectile>();
@@ -43,7 +43,7 @@ public class Tesla : Weapon {
                 instance.transform.forward = weaponBreech.transform.forward;
             }
             audio.PlayOneShot(audio.clip, SoundManager.Instance.SoundVolume);
-            lasBurstTime = Time.time;
+            lastBurstTime = Time.time;
             burstNumber++;
             if (burstNumber >= projectileNumber)
             {

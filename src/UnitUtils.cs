@@ -57,74 +57,74 @@ public class UnitUtils {
     {
         UnitParameters unitDesc = null;
 
-        XmlDocument weaponsDoc = new XmlDocument();
-        weaponsDoc.LoadXml(textAsset.text);
+        XmlDocument unitsDoc = new XmlDocument();
+        unitsDoc.LoadXml(textAsset.text);
         XmlNode unitNode = null;
         // Each case maps one enum value to a lowercase element name; a type without a case leaves
         // unitNode null.
         switch (unitType) {
 		case UnitType.CAR1:
-			unitNode = weaponsDoc.SelectSingleNode("/data/car1");
+			unitNode = unitsDoc.SelectSingleNode("/data/car1");
 			break;
 		case UnitType.CAR1_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/car1_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/car1_2");
 			break;
 		case UnitType.CAR1_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/car1_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/car1_3");
             break;
 		case UnitType.CAR2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/car2");
+            unitNode = unitsDoc.SelectSingleNode("/data/car2");
 			break;
 		case UnitType.CAR2_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/car2_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/car2_2");
 			break;
 		case UnitType.CAR2_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/car2_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/car2_3");
 			break;
 		case UnitType.TANK1:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank1");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank1");
 			break;
 		case UnitType.TANK1_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank1_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank1_2");
 			break;
 		case UnitType.TANK1_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank1_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank1_3");
 			break;
 		case UnitType.TANK2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank2");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank2");
 			break;
 		case UnitType.TANK2_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank2_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank2_2");
 			break;
 		case UnitType.TANK2_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/tank2_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/tank2_3");
 			break;
 		case UnitType.AIRPLANE1:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane1");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane1");
 			break;
 		case UnitType.AIRPLANE1_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane1_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane1_2");
 			break;
 		case UnitType.AIRPLANE1_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane1_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane1_3");
 			break;
 		case UnitType.AIRPLANE2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane2");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane2");
 			break;
 		case UnitType.AIRPLANE2_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane2_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane2_2");
 			break;
 		case UnitType.AIRPLANE2_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/airplane2_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/airplane2_3");
 			break;
 		case UnitType.DIRIGIBLE:
-            unitNode = weaponsDoc.SelectSingleNode("/data/dirigible");
+            unitNode = unitsDoc.SelectSingleNode("/data/dirigible");
 			break;
 		case UnitType.DIRIGIBLE_2:
-            unitNode = weaponsDoc.SelectSingleNode("/data/dirigible_2");
+            unitNode = unitsDoc.SelectSingleNode("/data/dirigible_2");
 			break;
 		case UnitType.DIRIGIBLE_3:
-            unitNode = weaponsDoc.SelectSingleNode("/data/dirigible_3");
+            unitNode = unitsDoc.SelectSingleNode("/data/dirigible_3");
 			break;
         }
         // A missing attribute makes the indexer return null, so reading its Value throws instead
