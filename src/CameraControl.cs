@@ -103,8 +103,7 @@ public class CameraControl : MonoBehaviour {
 				Vector3 rotation = cameraTarget.eulerAngles;
 				rotation.y += rotationDelta * rotationSpeed * Time.deltaTime;
 				
-				Quaternion q = Quaternion.Euler(rotation);
-				cameraTarget.rotation = q;
+				cameraTarget.rotation = Quaternion.Euler(rotation);
 				rotationDelta *= 0.9f;
 				
 				if(Mathf.Abs(rotationDelta * rotationSpeed) < 0.05f)

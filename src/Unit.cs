@@ -233,7 +233,7 @@ public abstract class Unit : MonoBehaviour
 		
 		// The tesla slowdown ends 3 seconds after the last hit; strength resets to 1, which means
 		// no slowdown.
-		if(teslaTimeStart < Time.time - 3)
+		if(teslaTimeStart < Time.time - Weapon.TESLA_EFFECT_TIME)
 		{
 			isTeslaEffectOn = false;
 			teslaEffectStrength = 1;

@@ -92,8 +92,6 @@ public class Weapon : MonoBehaviour {
 	public Transform cameraView;
 	public Transform cameraViewTarget;
 
-    protected float tmpAngle = 0;
-
     protected virtual void Start()
     {
         SetWeaponLevel(weaponLevel);
@@ -224,7 +222,6 @@ public class Weapon : MonoBehaviour {
 		
             // Overwrites the whole local rotation, clearing any local Y or Z on the breech.
             weaponBreech.transform.localEulerAngles = Vector3.right * newAngle;
-            tmpAngle = Vector3.Angle(weaponBreech.transform.forward, newForward);
 
             if (Vector3.Angle(weaponBreech.transform.forward, newForward) <= Weapon.TARGETTING_ERROR)
             {
